@@ -1,0 +1,21 @@
+/*
+ * At Start, turns on the camera's depth texture, leaving any depth mode already chosen untouched.
+ */
+using UnityEngine;
+
+[RequireComponent(typeof(Camera))]
+public class EnableCameraDepthInForward : MonoBehaviour {
+
+	void Start () 
+	{
+		Set ();
+	}
+
+	void Set()
+	{
+		if (GetComponent<Camera> ().depthTextureMode == DepthTextureMode.None) 
+		{
+			GetComponent<Camera> ().depthTextureMode = DepthTextureMode.Depth;
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MusicScript : MonoBehaviour
+{
+	void Awake()
+	{
+		DontDestroyOnLoad(gameObject);
+	}
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.SceneManagement;
+
+
+public class SplashScript : MonoBehaviour {
+
+	[SerializeField]
+	private float _delay = 3f;
+    
+	[SerializeField]
+	private string _loadLevelName = "menu";
+
+
+	void Start()
+	{
+        Application.targetFrameRate = 60;
+		StartCoroutine ( LoadMenu() );
+	}
+
+
+	IEnumerator LoadMenu()
+	{
+		yield return new WaitForSeconds(_delay);
+		SceneManager.LoadScene(1);
+	}
+
+}
