@@ -60,7 +60,7 @@ public class EndGameScript : MonoBehaviour {
     public int endCoins;
     public static int getCoins;
 
-    private readonly string _url = "http://timer.example/timer.php?action=getservertime";
+    [SerializeField] private string _url = "http://timer.example/timer.php?action=getservertime";
 
     public static readonly string LASTCHECKKEY = "LAST_CHECK_KEY";
     public static readonly int GiftTimer = 12 * 60 * 60;

@@ -32,7 +32,7 @@ public class Server_Miririo : MonoBehaviour
     private string MyMac = string.Empty;
     // =================================================================
     // SOCKET
-    public JFSocket mJFsocket;
+    public Project.Net.TCPConnectionAsync mJFsocket;
     // =================================================================
     // While loading Game,we need to call datas some 
     // =================================================================
@@ -543,7 +543,7 @@ public class Server_Miririo : MonoBehaviour
     //兑换礼品码
     public IEnumerator Gift_GetPid(string code)
     {
-        string url = "http://203.0.113.15//op/index.php/Api/Excode/verify";
+        string url = exchange;
 
         var form = new WWWForm();
         form.AddField("appid", GameAccessName);

@@ -3,7 +3,9 @@ using System.Collections;
 using UnityEngine.SceneManagement;
 
 
-public class SplashScript : MonoBehaviour {
+public class SplashScreenManager : MonoBehaviour {
+
+	public static bool isspalshfinished;
 
 	[SerializeField]
 	private float _delay = 3f;
@@ -22,6 +24,7 @@ public class SplashScript : MonoBehaviour {
 	IEnumerator LoadMenu()
 	{
 		yield return new WaitForSeconds(_delay);
+		isspalshfinished = true;
 		SceneManager.LoadScene(1);
 	}
 

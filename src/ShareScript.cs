@@ -1,0 +1,7 @@
+public static class ShareScript
+{
+    public static void ShareImage(string path)
+    {
+        Plugin_Miririo.Instance.SharePNG(path, ShareHome.ifTimeLine);
+    }
+}
