@@ -89,7 +89,11 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject g in s_objects.ToArray())
-				if (g.transform.parent == null) Object.DestroyNow(g);
+				if (g.transform.parent == null)
+				{
+					try { Object.DestroyNow(g); }
+					catch (Exception e) { Debug.Log("EngineHost.Reset: " + e.Message); }
+				}
 			s_objects.Clear();
 			s_coroutines.Clear();
 			s_scheduled.Clear();
