@@ -50,13 +50,15 @@ static class Program
 
 		Console.WriteLine("Loading from " + server);
 		string shown = null;
-		for (int frame = 0; frame < 3000; frame++)
+		int ended = -1;
+		for (int frame = 0; frame < 3000 && (ended < 0 || frame < ended + 30); frame++)
 		{
 			EngineHost.Frame();
 			string now = "[" + canvas.ResultText.text + "] [" + canvas.WaitBlockerTextButton.text + "] [" + canvas.WaitBlockerText.text + "]"
 				+ (canvas.ResultText2.text != "" ? " [" + canvas.ResultText2.text + "]" : "");
 			if (now != shown) Console.WriteLine("screen: " + (shown = now));
-			if (Server_Miririo.LoadFailed || (Server_Miririo.ServerProgress == 100 && !canvas.WaitBlocker.activeSelf && frame > 100)) break;
+			// Runs on a second (the status text changes every half second), and past the splash's delay.
+			if (ended < 0 && (Server_Miririo.LoadFailed || (Server_Miririo.ServerProgress == 100 && frame > 100))) ended = frame;
 		}
 
 		Console.WriteLine("login buttons shown: TencentButton=" + canvas.TencentButton.activeSelf
