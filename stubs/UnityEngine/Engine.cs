@@ -83,9 +83,11 @@ namespace UnityEngine
 		public static void Quit() { Debug.Log("Application.Quit"); }
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
 
-		/// <summary>No renderer here: writes a blank PNG of the screen's size, relative to the working folder as Unity does on desktop.</summary>
+		/// <summary>No renderer here: writes a blank PNG of the screen's size. As in Unity, a relative name is taken from
+		/// persistentDataPath on a mobile platform and from the working folder on desktop.</summary>
 		public static void CaptureScreenshot(string filename)
 		{
+			if (isMobilePlatform) filename = Path.Combine(persistentDataPath, filename);
 			File.WriteAllBytes(filename, new Texture2D(Screen.width, Screen.height).EncodeToPNG());
 		}
 	}

@@ -127,10 +127,10 @@ namespace ME.Net {
             // The 16-bit prefix is big-endian and counts encoded bytes, not characters: bytes 00
             // 03 'a' 'b' 'c' yield "abc" and advance the cursor by 5.
             Int16 size = IPAddress.NetworkToHostOrder(BitConverter.ToInt16(_data, _pos));
-            _pos += 2;
-            if (remain < size) {
+            if (remain < size + 2) {
                 throw new IndexOutOfRangeException(string.Format("size {0} pos {1}", _data.Length, _pos));
 			}
+            _pos += 2;
             string result = _encode.GetString(_data, _pos, size);
             _pos += size;
             return result;
