@@ -174,7 +174,9 @@ namespace UnityEngine.UI
 	public class Graphic : Behaviour
 	{
 		public Color color = Color.white;
-		public Material material;
+		// As Unity: with no material set, the graphic's default material is given.
+		Material _material;
+		public Material material { get { return _material ?? (_material = new Material((Shader)null)); } set { _material = value; } }
 	}
 	public class Text : Graphic
 	{

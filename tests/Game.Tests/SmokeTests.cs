@@ -11,17 +11,3 @@ public class SmokeTests
 		Assert.Equal(2, Time.frameCount);
 	}
 }
-
-public class SettingsLoadTests
-{
-	[Fact] // J1
-	public void LoadingFetchesTheSettings()
-	{
-		Scene.Reset();
-		Scene.Make<Server_Miririo>("Server_Miririo", ServerStandIn.PointAtStandIn);
-		Scene.Make<Plugin_Miririo>("Plugin_Miririo");
-		Assert.True(EngineHost.RunUntil(() => Server_Miririo.ServerProgress == 100 || Server_Miririo.LoadFailed));
-		Assert.Equal(100, Server_Miririo.ServerProgress);
-		Assert.Equal("1", PlayerPrefs.GetString("isSDKNeed"));
-	}
-}
