@@ -41,7 +41,7 @@ public class HudScript : MonoBehaviour
         MagnetoScript.OnObstacleGlued += this.UpdateScore;
         MagnetoScript.OnGameOver += this.CheckScore;
         MagnetoScript.OnUseShield += this.CancelNoShieldAchivement;
-        MagnetoScript.OnUseShield += this.CancelNoMagnetAchivement;
+        MagnetoScript.OnUseMagnet += this.CancelNoMagnetAchivement;
 
         gameObject.SetActive(false);
     }
@@ -58,7 +58,7 @@ public class HudScript : MonoBehaviour
         MagnetoScript.OnObstacleGlued -= this.UpdateScore;
         MagnetoScript.OnGameOver -= this.CheckScore;
         MagnetoScript.OnUseShield -= this.CancelNoShieldAchivement;
-        MagnetoScript.OnUseShield -= this.CancelNoMagnetAchivement;
+        MagnetoScript.OnUseMagnet -= this.CancelNoMagnetAchivement;
     }
 
     private void PreStart(MagnetoScript magneto)
