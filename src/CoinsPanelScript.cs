@@ -113,13 +113,16 @@ public class CoinsPanelScript : MonoBehaviour
 
     public void AddCoins()
     {
+        SFXControllerScript.Instance.Play("candyCounter");
         if (_isGiftPanel || _isGiftBanner)
         {
             OnCoinsReceived();
             StartCoroutine(IncreaseCoins(_coinsInFreeGift));
         }
-        SFXControllerScript.Instance.Play("candyCounter");
-        StartCoroutine(IncreaseCoins(_coinsForWatchAd));
+        else
+        {
+            StartCoroutine(IncreaseCoins(_coinsForWatchAd));
+        }
     }
 
     private IEnumerator IncreaseCoins(int newCoins)

@@ -32,7 +32,8 @@ namespace UnityEngine
 		/// <summary>Runs one frame: Start for new scripts, Update, invokes, coroutines, LateUpdate, end of frame.</summary>
 		public static void Frame()
 		{
-			if (WWW.Pending > 0) System.Threading.Thread.Sleep(2);
+			// While a request is out, a frame takes its real time, as in Unity, so game-time waits on the network last as long.
+			if (WWW.Pending > 0) System.Threading.Thread.Sleep((int)(FrameStep * 1000));
 			Time.Advance(FrameStep);
 			foreach (MonoBehaviour m in Live())
 				if (!m._started) m.RunStart();
