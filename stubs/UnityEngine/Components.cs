@@ -175,8 +175,9 @@ namespace UnityEngine.UI
 	{
 		public Color color = Color.white;
 		// As Unity: with no material set, the graphic's default material is given.
+		static readonly Material s_defaultMaterial = new Material((Shader)null) { name = "Default UI Material" };
 		Material _material;
-		public Material material { get { return _material ?? (_material = new Material((Shader)null)); } set { _material = value; } }
+		public Material material { get { return _material ?? s_defaultMaterial; } set { _material = value; } }
 	}
 	public class Text : Graphic
 	{

@@ -24,9 +24,9 @@ public class MenuTests
 
 		TrophyScript glued = Trophy("bench0"), never = Trophy("lamp");
 		Assert.True(glued.transform.GetChild(0).gameObject.activeSelf);
-		Assert.Null(glued.GetComponent<Image>().material);
+		Assert.Equal("Default UI Material", glued.GetComponent<Image>().material.name);
 		Assert.False(never.transform.GetChild(0).gameObject.activeSelf);
-		Assert.NotNull(never.GetComponent<Image>().material);
+		Assert.Equal("Grayscale", never.GetComponent<Image>().material.shader.name);
 
 		var menu = Scene.Make<TrophiesActivation>("Trophies", t => t.LoaderVigniete = Scene.Part<RectTransform>("Loader"));
 		menu.Back();
