@@ -6,7 +6,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.UI;
 
 class GameplayScene
@@ -30,21 +29,12 @@ class GameplayScene
 
 	public Transform View { get { return Magneto.View; } }
 
-	static readonly string[] Sounds = { "obstacleHit", "crash", "turn", "coinHit", "shieldHit", "shieldRay", "magnetHit", "magnetRay", "play", "select", "countDown" };
-
 	public static GameplayScene Build(bool road = false)
 	{
 		var s = new GameplayScene();
 		Scene.Make<Server_Miririo>("Server_Miririo");
 		Scene.Make<Plugin_Miririo>("Plugin_Miririo");
-		Scene.Make<SFXControllerScript>("SFXController", x =>
-		{
-			Scene.Set(x, "_audioSource", x.GetComponent<AudioSource>());
-			Scene.Set(x, "_bonusAudioSource", Scene.Part<AudioSource>("Bonus", x.transform));
-			Scene.Set(x, "_mainTitle", Scene.Part<AudioSource>("MainTitle", x.transform));
-			Scene.Set(x, "_mainMixer", new AudioMixer());
-			Scene.Set(x, "_items", Sounds.Select(k => new SFXControllerScript.AudioKeyValue { key = k, value = new AudioClip() }).ToArray());
-		});
+		Rig.Sound();
 		Scene.Make<InputScript>("Input");
 		s.Marker = Scene.Make<BestScoreScript>("BestScore", b =>
 			Scene.Set(b, "_renderers", new[] { s.MarkerRenderer = Scene.Part<MeshRenderer>("Line", b.transform) }));

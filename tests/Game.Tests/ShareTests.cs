@@ -2,7 +2,6 @@
 using System.IO;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.Audio;
 using Xunit;
 
 public class ShareTests
@@ -39,11 +38,7 @@ public class ShareTests
 			File.Delete(Path.Combine(Application.persistentDataPath, f));
 		Scene.Make<Server_Miririo>("Server_Miririo", s => s.OffLineMode = true);
 		Scene.Make<Plugin_Miririo>("Plugin_Miririo");
-		Wired<SFXControllerScript>(s =>
-		{
-			Scene.Set(s, "_mainMixer", new AudioMixer());
-			Scene.Set(s, "_items", new[] { new SFXControllerScript.AudioKeyValue { key = "play", value = new AudioClip() } });
-		});
+		Rig.Sound();
 		Wired<ShareHome>();
 		Wired<ResultScript>(r => ((GameObject)Scene.Get(r, "_sharePanle")).AddComponent<CanvasGroup>());
 		var shot = Wired<ScreenshotScript>();
