@@ -98,7 +98,7 @@ namespace UnityEngine
 				{
 					object v = f.GetValue(from);
 					if (v != null && map.TryGetValue(v, out object mapped)) v = mapped;
-					else if (v is IList list && !(v is string) && v.GetType().IsArray)
+					else if (v is Array)
 					{
 						var arr = (Array)((Array)v).Clone();
 						for (int i = 0; i < arr.Length; i++)
