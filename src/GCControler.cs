@@ -208,6 +208,13 @@ public class GCControler : MonoBehaviour {
 				return;
 
 			string ID = android [achivementId];
+
+			Social.ReportProgress (ID, points, result => {
+				if (result)
+					Debug.Log ("Successfully achievement reported");
+				else
+					Debug.Log ("Failed to report achievement");
+			});
 		}
 	}
 }

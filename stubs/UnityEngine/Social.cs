@@ -1,5 +1,5 @@
 // Stands in for Unity's Social API, Game Center and Unity Ads. Social: a player who is not signed in
-// (Authenticate and ReportScore answer false). Ads: supported, ready after Initialize, and Show
+// (Authenticate, ReportScore and ReportProgress answer false). Ads: supported, ready after Initialize, and Show
 // reports Finished to the callback.
 using System;
 
@@ -33,13 +33,18 @@ namespace UnityEngine
 	public static class Social
 	{
 		static readonly SocialPlatforms.SignedOutPlayer s_player = new SocialPlatforms.SignedOutPlayer();
-		/// <summary>Not Unity's API: the reports made, as "leaderboard=score", for tests to read.</summary>
+		/// <summary>Not Unity's API: the reports made, as "leaderboard=score" or "achievement=progress", for tests to read.</summary>
 		public static readonly System.Collections.Generic.List<string> Reports = new System.Collections.Generic.List<string>();
 		public static SocialPlatforms.ILocalUser localUser { get { return s_player; } }
 		public static SocialPlatforms.ISocialPlatform Active { get { return s_player; } }
 		public static void ReportScore(long score, string board, Action<bool> callback)
 		{
 			Reports.Add(board + "=" + score);
+			callback(false);
+		}
+		public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
+		{
+			Reports.Add(achievementID + "=" + progress);
 			callback(false);
 		}
 	}
