@@ -80,6 +80,7 @@ public class CompositeDecorScript : AObjectScript
 		obj.OnOffScreen -= CompositeInvisible;
 		obj.IsEnabled = false;
 	    _counter++;
+	    CheckIfAllAreOffScreen();
 	}
 
 	private void CheckIfAllAreOffScreen()

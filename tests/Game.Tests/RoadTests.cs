@@ -29,4 +29,40 @@ public class RoadTests
 		Assert.Contains(s.Buildings, o => o.IsEnabled && o.transform.position.z > 50);
 		Assert.Contains(s.Obstacles.Concat(s.CoinPool), o => o.IsEnabled && o.transform.position.z > 50);
 	}
+
+	[Fact] // J9: a composite coin row goes back to its pool once all its coins are gone
+	public void ACompositeRowReturnsToItsPoolWhenAllItsPartsDespawn()
+	{
+		Scene.Reset();
+		Scene.Make<InvisibleOffsetScript>("InvisibleOffset", o => Scene.Set(o, "_zOffset", -1000f));
+		CoinScript[] coins = null;
+		CompositeDecorScript row = null;
+		var pool = Scene.Make<DecorPoolScript>("DecorPool", d =>
+		{
+			row = Scene.Make<CompositeDecorScript>("CoinRow", c =>
+			{
+				coins = Enumerable.Range(0, 3).Select(i =>
+				{
+					var r = Scene.Part<MeshRenderer>("Coin", c.transform);
+					r.gameObject.AddComponent<BoxCollider>();
+					var coin = r.gameObject.AddComponent<CoinScript>();
+					Scene.Set(coin, "_renderer", r);
+					return coin;
+				}).ToArray();
+				Scene.Set(c, "_objects", coins.Cast<AObjectScript>().ToArray());
+			}, d.transform);
+			Scene.Set(d, "_decors", new[] { new DecorPoolScript.ObjectPool { name = "coins", objects = new AObjectScript[] { row } } });
+		});
+		Assert.True(pool.SpawnDecor("coins", new Vector3(0, 0, 20), Quaternion.identity, BlockDirection.UP));
+		Assert.False(pool.SpawnDecor("coins", new Vector3(0, 0, 30), Quaternion.identity, BlockDirection.UP));
+
+		coins[0].Despawn();
+		coins[1].Despawn();
+		Assert.True(row.gameObject.activeSelf);
+		coins[2].Despawn();
+		Assert.False(row.gameObject.activeSelf);
+		Assert.True(pool.SpawnDecor("coins", new Vector3(0, 0, 30), Quaternion.identity, BlockDirection.UP));
+		Assert.True(row.gameObject.activeSelf);
+		Assert.All(coins, c => Assert.True(c.IsEnabled));
+	}
 }
