@@ -191,23 +191,29 @@ public class EndGameScript : MonoBehaviour {
             yield return null;
         }
 
-        if (sendTimeReceivedEvent) {
-            if (wwwRequest.isDone) {
-                if (!String.IsNullOrEmpty(wwwRequest.error)) {
-                    OnTimeReceived(false, System.DateTime.Now, gift);
-                }
-                else {
-                    double timestamp;
-                    double.TryParse(wwwRequest.text, out timestamp);
-
-                    OnTimeReceived(true, TimestampToDateTime(timestamp), gift);
-                }
+        if (wwwRequest.isDone) {
+            if (!String.IsNullOrEmpty(wwwRequest.error)) {
+                TimeReceived(false, System.DateTime.Now, gift, sendTimeReceivedEvent);
             }
             else {
-                wwwRequest.Dispose();
-                OnTimeReceived(false, System.DateTime.Now, gift);
+                double timestamp;
+                double.TryParse(wwwRequest.text, out timestamp);
+
+                TimeReceived(true, TimestampToDateTime(timestamp), gift, sendTimeReceivedEvent);
             }
         }
+        else {
+            wwwRequest.Dispose();
+            TimeReceived(false, System.DateTime.Now, gift, sendTimeReceivedEvent);
+        }
+    }
+
+    private void TimeReceived(bool succeed, DateTime date, bool gift, bool sendTimeReceivedEvent)
+    {
+        if (sendTimeReceivedEvent) {
+            OnTimeReceived(succeed, date, gift);
+        }
+        OnCheckDiff(succeed, GiftTimer - (int)(date - LastCheckDate()).TotalSeconds);
     }
 
     private void SetLastCheck(bool succeed, DateTime date)
@@ -217,7 +223,7 @@ public class EndGameScript : MonoBehaviour {
         }
     }
 
-    private void CheckIfCanShowGiftPopup(bool succeed, DateTime date)
+    private static DateTime LastCheckDate()
     {
         DateTime lastCheckDate = new DateTime(1970, 1, 1, 0, 0, 0, 0);
         if (PlayerPrefs.HasKey(LASTCHECKKEY)) {
@@ -225,6 +231,12 @@ public class EndGameScript : MonoBehaviour {
             double.TryParse(PlayerPrefs.GetString(LASTCHECKKEY), out lastCheck);
             lastCheckDate = TimestampToDateTime(lastCheck);
         }
+        return lastCheckDate;
+    }
+
+    private void CheckIfCanShowGiftPopup(bool succeed, DateTime date)
+    {
+        DateTime lastCheckDate = LastCheckDate();
 
         if (succeed && (date - lastCheckDate).TotalSeconds >= GiftTimer  ) 
         {

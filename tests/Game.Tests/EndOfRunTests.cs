@@ -281,13 +281,18 @@ public class EndOfRunTests
 		Assert.Equal(sizes.Length + ":" + total, scored);
 	}
 
+	static FreeGiftBannerScript Banner()
+	{
+		return Scene.Make<FreeGiftBannerScript>("Banner", b => Rig.Set(b, "_timer", Rig.Text(b, "Timer"), "_greeGiftText", Rig.Text(b, "FreeGift"),
+			"_getNowText", Rig.Text(b, "GetNow"), "_button", Scene.Part<Button>("Button", b.transform), "_animator", Rig.Animated(b), "_mainPanelAnimator", Rig.Animator(b, "Main")));
+	}
+
 	[Fact] // J16
 	public void FreeGiftEveryTwelveHours()
 	{
 		Scene.Reset();
 		var rig = new RunRig();
-		var banner = Scene.Make<FreeGiftBannerScript>("Banner", b => Rig.Set(b, "_timer", Rig.Text(b, "Timer"), "_greeGiftText", Rig.Text(b, "FreeGift"),
-			"_getNowText", Rig.Text(b, "GetNow"), "_button", Scene.Part<Button>("Button", b.transform), "_animator", Rig.Animated(b), "_mainPanelAnimator", Rig.Animator(b, "Main")));
+		var banner = Banner();
 		GameStateSingleton.Instance.TotalCoins = 5;
 		var warm = new WWW(ServerStandIn.Url + "/timer");
 		while (!warm.isDone) System.Threading.Thread.Sleep(5);
@@ -311,11 +316,42 @@ public class EndOfRunTests
 		Assert.Single(rig.Gift.GetComponent<Animator>().Triggers, "show");
 
 		Assert.Matches("^11:5[89]:[0-5][0-9]$", ((Text)Scene.Get(banner, "_timer")).text);
+		Assert.False(((Button)Scene.Get(banner, "_button")).interactable);
 		for (int game = 1; game <= 5; game++)
 		{
 			Assert.Empty(banner.GetComponent<Animator>().Triggers);
 			rig.Magneto.RestartGame();
 		}
 		Assert.Equal(new[] { "show" }, banner.GetComponent<Animator>().Triggers);
+	}
+
+	/// <summary>A banner on the gameplay scene, the last gift check stored that many hours ago, once the time server has answered.</summary>
+	static FreeGiftBannerScript BannerAfterTimeCheck(double hoursSinceCheck, string timeServer)
+	{
+		Scene.Reset();
+		PlayerPrefs.SetString(EndGameScript.LASTCHECKKEY, (DateTimeOffset.UtcNow.ToUnixTimeSeconds() - hoursSinceCheck * 3600).ToString());
+		int checks = 0;
+		EndGameScript.OnCheckDiff += (succeed, left) => checks++;
+		var banner = Banner();
+		Scene.Make<EndGameScript>("EndGame", e => Scene.Set(e, "_url", timeServer));
+		Assert.True(EngineHost.RunUntil(() => checks == 1, 60));
+		return banner;
+	}
+
+	[Fact] // J16: the banner counts down from the time server's answer
+	public void TheGiftBannerShowsTheTimeLeftFromTheServer()
+	{
+		var banner = BannerAfterTimeCheck(13, ServerStandIn.Url + "/timer");
+		Assert.Equal(new[] { "show" }, banner.GetComponent<Animator>().Triggers);
+		Assert.True(((Button)Scene.Get(banner, "_button")).interactable);
+		Assert.False(((Text)Scene.Get(banner, "_timer")).enabled);
+
+		banner = BannerAfterTimeCheck(1, ServerStandIn.Url + "/timer");
+		Assert.Equal(new[] { "show" }, banner.GetComponent<Animator>().Triggers);
+		Assert.Matches("^(11:00:00|10:59:5[0-9])$", ((Text)Scene.Get(banner, "_timer")).text);
+
+		banner = BannerAfterTimeCheck(13, "http://127.0.0.1:1/timer");
+		EngineHost.Frames(5);
+		Assert.Empty(banner.GetComponent<Animator>().Triggers);
 	}
 }
