@@ -88,7 +88,7 @@ public class MagnetScript : ABonusScript
 	{
 		OnMagnetStart(this, _magnetTime);
 		ABonusScript.gBonusRespawned = true;
-		yield return new WaitForSeconds(time);
+		yield return new WaitForSeconds(1.0f);
 		OnMagnetEnd(this, _magnetTime);
 		ABonusScript.gBonusRespawned = false;
 	}

@@ -19,6 +19,7 @@ public class SpeedoScript : ABonusScript
 
 	private IEnumerator _speedoCoroutine;
 	private bool _isRunning;
+	private MagnetoScript _magneto;
 
 	private void Awake()
 	{
@@ -100,7 +101,7 @@ public class SpeedoScript : ABonusScript
 	{
 		if(speedo != this && _speedoCoroutine != null)
 		{
-			StopCoroutine(_speedoCoroutine);
+			_magneto.StopCoroutine(_speedoCoroutine);
 			_isRunning = false;
 		}
 	}
@@ -114,11 +115,11 @@ public class SpeedoScript : ABonusScript
 
 		if(_speedoCoroutine != null)
 		{
-			StopCoroutine(_speedoCoroutine);
+			_magneto.StopCoroutine(_speedoCoroutine);
 		}
 
 		_speedoCoroutine = SpeedoCoroutine(1.0f);
-		StartCoroutine(_speedoCoroutine);
+		_magneto.StartCoroutine(_speedoCoroutine);
 	}
 
 	public override void ApplyBonus(MagnetoScript magneto)
@@ -128,13 +129,14 @@ public class SpeedoScript : ABonusScript
 			return;
 		}
 
+		_magneto = magneto;
 		if(_speedoCoroutine != null)
 		{
-			StopCoroutine(_speedoCoroutine);
+			_magneto.StopCoroutine(_speedoCoroutine);
 		}
 
 		_speedoCoroutine = SpeedoCoroutine(_speedoTime);
-		StartCoroutine(_speedoCoroutine);
+		_magneto.StartCoroutine(_speedoCoroutine);
 
 		Despawn();
 	}

@@ -116,8 +116,13 @@ namespace UnityEngine
 	}
 	public static class GUI
 	{
-		/// <summary>No GUI is drawn: a button is never clicked.</summary>
-		public static bool Button(Rect position, string text) { return false; }
+		/// <summary>No GUI is drawn: a button is clicked in the frame in which the mouse is pressed inside it
+		/// (GUI rects count from the top left of the screen, the mouse from the bottom left).</summary>
+		public static bool Button(Rect position, string text)
+		{
+			float x = Input.mousePosition.x, y = Screen.height - Input.mousePosition.y;
+			return Input.GetMouseButtonDown(0) && x >= position.x && x < position.x + position.width && y >= position.y && y < position.y + position.height;
+		}
 	}
 
 	public class ParticleSystem : Component

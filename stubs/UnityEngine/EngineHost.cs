@@ -29,7 +29,7 @@ namespace UnityEngine
 		internal static IEnumerable<GameObject> AllObjects() { return s_objects.ToArray().Where(g => !g._destroyed); }
 		internal static void Schedule(float at, Action action) { s_scheduled.Add((at, action)); }
 
-		/// <summary>Runs one frame: Start for new scripts, Update, invokes, coroutines, LateUpdate, end of frame.</summary>
+		/// <summary>Runs one frame: Start for new scripts, Update, invokes, coroutines, LateUpdate, OnGUI, end of frame.</summary>
 		public static void Frame()
 		{
 			// While a request is out, a frame takes its real time, as in Unity, so game-time waits on the network last as long.
@@ -52,6 +52,8 @@ namespace UnityEngine
 			ResumeCoroutines();
 			foreach (MonoBehaviour m in Live())
 				if (m._started && Live(m)) m.InvokeNow("LateUpdate");
+			foreach (MonoBehaviour m in Live())
+				if (m._started && Live(m)) m.InvokeNow("OnGUI");
 			s_endOfFrame = true;
 			ResumeCoroutines();
 			s_endOfFrame = false;
@@ -149,7 +151,7 @@ namespace UnityEngine
 		{
 			while (co._stack.Count > 0)
 			{
-				if (co._owner != null && co._owner._destroyed) break;
+				if (co._done || (co._owner != null && co._owner._destroyed)) break;
 				IEnumerator e = co._stack.Peek();
 				if (!e.MoveNext()) { co._stack.Pop(); continue; }
 				object y = e.Current;

@@ -183,21 +183,22 @@ namespace UnityEngine
 			if (_activeSelf == value) return;
 			bool was = activeInHierarchy;
 			_activeSelf = value;
-			if (activeInHierarchy != was) ActivateTree(!was);
+			if (activeInHierarchy != was) ActivateTree(!was, true);
 		}
 
-		// Runs Awake/OnEnable (or OnDisable) down the hierarchy after its active state changed.
-		internal void ActivateTree(bool active)
+		// Runs Awake/OnEnable (or OnDisable and stopping coroutines) down the hierarchy after its active state
+		// changed; children inactive themselves are passed over, and the walk stops where a script changed it back.
+		internal void ActivateTree(bool active, bool changedHere = false)
 		{
-			if (!_activeSelf) return;
+			if (!_activeSelf && !changedHere) return;
 			foreach (Component c in _components.ToArray())
-				if (c is MonoBehaviour m)
+				if (c is MonoBehaviour m && activeInHierarchy == active)
 				{
 					if (active) m.Activate();
 					else m.Deactivate();
 				}
 			foreach (Transform child in _transform._children.ToArray())
-				child.gameObject.ActivateTree(active);
+				if (activeInHierarchy == active) child.gameObject.ActivateTree(active);
 		}
 
 		internal void DestroyTree()
@@ -382,7 +383,7 @@ namespace UnityEngine
 		{
 			if (_destroyed) return;
 			if (!_awoken) { _awoken = true; Call("Awake"); }
-			if (enabled && !_onEnableCalled && !_destroyed) { _onEnableCalled = true; Call("OnEnable"); }
+			if (enabled && !_onEnableCalled && !_destroyed && _gameObject.activeInHierarchy) { _onEnableCalled = true; Call("OnEnable"); }
 		}
 		internal void Deactivate()
 		{

@@ -219,16 +219,22 @@ class GameplayScene
 		});
 	}
 
-	/// <summary>A bonus on the road, as its pool leaves it when placed.</summary>
-	public static T Bonus<T>(System.Action<T> setup = null) where T : ABonusScript
+	/// <summary>A bonus placed on the road ahead of the ball from its DecorPoolScript pool, as the road spawner places it.</summary>
+	public T Bonus<T>(System.Action<T> setup = null) where T : ABonusScript
 	{
-		return Scene.Make<T>(typeof(T).Name, b =>
+		T bonus = null;
+		var pool = Scene.Make<DecorPoolScript>("BonusPool", d =>
 		{
-			Scene.Set(b, "_renderer", b.gameObject.AddComponent<MeshRenderer>());
-			b.gameObject.AddComponent<BoxCollider>();
-			b.gameObject.AddComponent<Animator>();
-			b.IsEnabled = true;
-			setup?.Invoke(b);
+			bonus = Scene.Make<T>(typeof(T).Name, b =>
+			{
+				Scene.Set(b, "_renderer", b.gameObject.AddComponent<MeshRenderer>());
+				b.gameObject.AddComponent<BoxCollider>();
+				b.gameObject.AddComponent<Animator>();
+				setup?.Invoke(b);
+			}, d.transform);
+			Scene.Set(d, "_decors", new[] { new DecorPoolScript.ObjectPool { name = "bonus", objects = new AObjectScript[] { bonus } } });
 		});
+		Xunit.Assert.True(pool.SpawnDecor("bonus", View.position + new Vector3(0, 0, 5), Quaternion.identity, BlockDirection.UP));
+		return bonus;
 	}
 }

@@ -11,6 +11,13 @@ public class PlatformTests
 		Scene.Make<Example>();
 		GameObject umeng = Scene.Make<UmengManager>().gameObject;
 		EngineHost.Frame();
+		foreach (float buttonTop in new[] { 100f, 300f })
+		{
+			EngineHost.PressMouse(new Vector3(400, Screen.height - buttonTop - 50, 0));
+			EngineHost.Frames(2);
+			EngineHost.ReleaseMouse();
+			EngineHost.Frame();
+		}
 
 		Plugin_Miririo.Event("Buy", "coins", "6");
 		Plugin_Miririo.Event("Coin", "gift");
@@ -24,6 +31,7 @@ public class PlatformTests
 
 		Assert.Equal(new[] {
 			"StartWithAppKeyAndChannelId(app key,App Store)", "SetLogEnabled(true)",
+			"StartLevel(your level name)", "FinishLevel(your level name)",
 			"Event(Buy,{coins=6})", "Event(Coin,gift)", "Event(Share)",
 			"StartLevel(run)", "FinishLevel(run)", "FailLevel(run)",
 			"onPause()", "onResume()", "onKillProcess()" }, Umeng.Analytics.Calls);

@@ -98,7 +98,7 @@ public class RunTests
 	public void AShieldSavesOneBigHit()
 	{
 		var s = Running();
-		s.Hit(GameplayScene.Bonus<ShieldScript>());
+		s.Hit(s.Bonus<ShieldScript>());
 		ObstacleScript big = GameplayScene.Obstacle("car", 9);
 		s.Hit(big);
 		Assert.True(s.Magneto.IsEnabled);
@@ -150,20 +150,25 @@ public class RunTests
 		var s = GameplayScene.Build();
 		EngineHost.Frame();
 		s.StartRun();
-		CoinScript coin = GameplayScene.Bonus<CoinScript>();
+		CoinScript coin = s.Bonus<CoinScript>();
 		s.Hit(coin);
 		Assert.Equal(5, GameStateSingleton.Instance.TotalCoins);
 		Assert.Equal("5", s.CoinsText.text);
 		Assert.False(coin.GetComponent<MeshRenderer>().enabled);
 
-		s.Hit(GameplayScene.Bonus<SpeedoScript>(b => Scene.Set(b, "_speedoTime", 2f)));
+		int ended = 0;
+		SpeedoScript.OnSpeedoEnd += sp => ended++;
+		s.Hit(s.Bonus<SpeedoScript>(b => Scene.Set(b, "_speedoTime", 2f)));
 		var dir = s.Movement.MovementDir;
 		GameplayScene.Tap();
 		Assert.Equal(dir, s.Movement.MovementDir);
 		s.Hit(GameplayScene.Obstacle("car", 9));
 		float z = s.View.position.z;
-		EngineHost.Frames(60);
+		EngineHost.Frames(50);
+		Assert.Equal(0, ended);
+		EngineHost.Frames(10);
 		Assert.True(s.View.position.z > z + 10);
+		Assert.Equal(1, ended);
 		GameplayScene.Tap();
 		Assert.NotEqual(dir, s.Movement.MovementDir);
 	}
@@ -179,7 +184,7 @@ public class RunTests
 		EngineHost.Frame();
 		s.StartRun();
 		near.transform.position = s.View.position + new Vector3(0, 0, 5);
-		s.Hit(GameplayScene.Bonus<MagnetScript>(b => Scene.Set(b, "_magnetTime", 4f)));
+		s.Hit(s.Bonus<MagnetScript>(b => Scene.Set(b, "_magnetTime", 4f)));
 		EngineHost.Frames(75);
 		Vector3 p = near.transform.position;
 		EngineHost.Frames(15);
