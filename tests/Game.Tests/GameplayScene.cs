@@ -170,7 +170,7 @@ class GameplayScene
 		return r;
 	}
 
-	static IEnumerable<AObjectScript> Pooled<T>(Transform pool, int count) where T : AObjectScript
+	public static IEnumerable<AObjectScript> Pooled<T>(Transform pool, int count) where T : AObjectScript
 	{
 		return Enumerable.Range(0, count).Select(i =>
 		{

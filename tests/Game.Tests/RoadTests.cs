@@ -35,22 +35,12 @@ public class RoadTests
 	{
 		Scene.Reset();
 		Scene.Make<InvisibleOffsetScript>("InvisibleOffset", o => Scene.Set(o, "_zOffset", -1000f));
-		CoinScript[] coins = null;
+		AObjectScript[] coins = null;
 		CompositeDecorScript row = null;
 		var pool = Scene.Make<DecorPoolScript>("DecorPool", d =>
 		{
 			row = Scene.Make<CompositeDecorScript>("CoinRow", c =>
-			{
-				coins = Enumerable.Range(0, 3).Select(i =>
-				{
-					var r = Scene.Part<MeshRenderer>("Coin", c.transform);
-					r.gameObject.AddComponent<BoxCollider>();
-					var coin = r.gameObject.AddComponent<CoinScript>();
-					Scene.Set(coin, "_renderer", r);
-					return coin;
-				}).ToArray();
-				Scene.Set(c, "_objects", coins.Cast<AObjectScript>().ToArray());
-			}, d.transform);
+				Scene.Set(c, "_objects", coins = GameplayScene.Pooled<CoinScript>(c.transform, 3).ToArray()), d.transform);
 			Scene.Set(d, "_decors", new[] { new DecorPoolScript.ObjectPool { name = "coins", objects = new AObjectScript[] { row } } });
 		});
 		Assert.True(pool.SpawnDecor("coins", new Vector3(0, 0, 20), Quaternion.identity, BlockDirection.UP));
