@@ -18,6 +18,7 @@ public class MagnetScript : ABonusScript
 	private float _y;
 
 	private IEnumerator _magnetCoroutine;
+	private MagnetoScript _magneto;
 
 	private void Awake()
 	{
@@ -88,7 +89,7 @@ public class MagnetScript : ABonusScript
 	{
 		OnMagnetStart(this, _magnetTime);
 		ABonusScript.gBonusRespawned = true;
-		yield return new WaitForSeconds(1.0f);
+		yield return new WaitForSeconds(time);
 		OnMagnetEnd(this, _magnetTime);
 		ABonusScript.gBonusRespawned = false;
 	}
@@ -97,7 +98,7 @@ public class MagnetScript : ABonusScript
 	{
 		if(magnet != this && _magnetCoroutine != null)
 		{
-			StopCoroutine(_magnetCoroutine);
+			_magneto.StopCoroutine(_magnetCoroutine);
 		}
 	}
 
@@ -108,16 +109,15 @@ public class MagnetScript : ABonusScript
 			return;
 		}
 
+		_magneto = magneto;
 		if(_magnetCoroutine != null)
 		{
-			StopCoroutine(_magnetCoroutine);
+			_magneto.StopCoroutine(_magnetCoroutine);
 		}
 
 		_magnetCoroutine = MagnetCoroutine(_magnetTime);
-		StartCoroutine(_magnetCoroutine);
+		_magneto.StartCoroutine(_magnetCoroutine);
 
-		OnMagnetStart(this, _magnetTime);
-		ABonusScript.gBonusRespawned = true;
 		Despawn();
 	}
 

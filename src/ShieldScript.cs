@@ -18,6 +18,7 @@ public class ShieldScript : ABonusScript
 	private float _y;
 
 	private IEnumerator _shieldCoroutine;
+	private MagnetoScript _magneto;
 
 	private void Awake()
 	{
@@ -93,7 +94,7 @@ public class ShieldScript : ABonusScript
 	{
 		if(shield != this && _shieldCoroutine != null)
 		{
-			StopCoroutine(_shieldCoroutine);
+			_magneto.StopCoroutine(_shieldCoroutine);
 		}
 	}
 
@@ -101,7 +102,7 @@ public class ShieldScript : ABonusScript
 	{
 		if(_shieldCoroutine != null)
 		{
-			StopCoroutine(_shieldCoroutine);
+			_magneto.StopCoroutine(_shieldCoroutine);
 		}
 		OnShieldEnd(this, _shieldTime);
 		ABonusScript.gBonusRespawned = false;
@@ -114,13 +115,14 @@ public class ShieldScript : ABonusScript
 			return;
 		}
 
+		_magneto = magneto;
 		if(_shieldCoroutine != null)
 		{
-			StopCoroutine(_shieldCoroutine);
+			_magneto.StopCoroutine(_shieldCoroutine);
 		}
 
 		_shieldCoroutine = ShieldCoroutine(_shieldTime);
-		StartCoroutine(_shieldCoroutine);
+		_magneto.StartCoroutine(_shieldCoroutine);
 
 		Despawn();
 	}

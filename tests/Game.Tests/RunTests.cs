@@ -110,6 +110,17 @@ public class RunTests
 		Assert.False(s.Magneto.IsEnabled);
 	}
 
+	[Fact] // J6, J8: a shield not hit ends after its time, and the road may place a bonus again
+	public void AShieldRunsOutAfterItsTime()
+	{
+		var s = Running();
+		s.Hit(s.Bonus<ShieldScript>());
+		EngineHost.Frames(170);
+		Assert.False(ABonusScript.gBonusRespawned);
+		s.Hit(GameplayScene.Obstacle("car", 9));
+		Assert.False(s.Magneto.IsEnabled);
+	}
+
 	[Fact] // J7
 	public void ATurnTurnsMovementCameraAndDistanceAndAWallEndsTheRun()
 	{
@@ -190,11 +201,13 @@ public class RunTests
 		EngineHost.Frames(15);
 		Assert.NotEqual(p, near.transform.position);
 		Assert.InRange(Vector3.Distance(near.transform.position, s.View.position), 0, 7);
+		Assert.True(ABonusScript.gBonusRespawned);
 
 		EngineHost.Frames(90);
 		p = near.transform.position;
 		EngineHost.Frames(15);
 		Assert.Equal(p, near.transform.position);
+		Assert.False(ABonusScript.gBonusRespawned);
 	}
 
 	[Fact] // J15
