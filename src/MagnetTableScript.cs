@@ -47,6 +47,7 @@ public class MagnetTableScript : MonoBehaviour
 	#region Reset
 	private void Reset()
 	{
+		StopAllCoroutines();
 		_current = 0;
         for (int i = 0; i < _levels.Length; i++)
 		{

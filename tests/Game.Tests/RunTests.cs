@@ -94,6 +94,17 @@ public class RunTests
 		Assert.Equal("最好成绩 1", s.BestText.text);
 	}
 
+	[Fact] // J6, J12: an obstacle still on its way onto the ball when the results show is put on the table once
+	public void AnObstacleStillPulledInWhenResultsShowIsPutOnTheTableOnce()
+	{
+		var s = Running();
+		s.Hit(GameplayScene.Obstacle("czlowiek", 1));
+		s.Hit(GameplayScene.Obstacle("car", 9));
+		ResultScript.OnSkipShow();
+		EngineHost.Frames(20);
+		Assert.Single(s.View.GetComponentsInChildren<GluedObjectScript>());
+	}
+
 	[Fact] // J6, J8: a shield saves one big hit
 	public void AShieldSavesOneBigHit()
 	{
