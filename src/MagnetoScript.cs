@@ -214,6 +214,7 @@ public class MagnetoScript : MonoBehaviour
         _hasShield = true;
         _shield.enabled = true;
         _shieldParticles.Play();
+        StopCoroutine(_blinkBeforeDisableShield);
         StartCoroutine(EnableShield());
 
         if (!_firstTimeUseShield)
@@ -344,6 +345,10 @@ public class MagnetoScript : MonoBehaviour
         _isEnabled = false;
         ResetShield();
         ResetMagnet();
+        if (_magnetShield != null)
+        {
+            StopCoroutine(_magnetShield);
+        }
     }
 
     void OnBonusHit(ABonusScript bonus, bool overrideCurrentBonus = true)
@@ -358,6 +363,11 @@ public class MagnetoScript : MonoBehaviour
     void MagnetOn(MagnetScript magnet, float time)
     {
         _magnetParticles.Play();
+        if (_magnetShieldCountDown != null)
+        {
+            StopCoroutine(_magnetShieldCountDown);
+            StopCoroutine(_magnetShield);
+        }
         _magnetShield = EnableMagnet();
         _magnetShieldCountDown = CountDown(time);
         StartCoroutine(_magnetShield);
