@@ -167,6 +167,11 @@ public class SFXControllerScript : MonoBehaviour
 		_mainMixer.GetFloat("HighPass", out highPassValue);
 		while(highPassValue < 1490)
 		{
+			if(!_highPassIsEnabled)
+			{
+				yield break;
+			}
+
 			highPassValue = Mathf.Lerp(highPassValue, 1500, Time.deltaTime * 5);
 			_mainMixer.SetFloat("HighPass", highPassValue);
 			_mainTitle.volume = Mathf.Lerp(_mainTitle.volume, 0.6f, Time.deltaTime * 5);

@@ -26,6 +26,7 @@ public class TrainSound : MonoBehaviour
 	private void SoundOff(MagnetoScript magneto)
 	{
 		_canPlaySound = false;
+		_trainSound.volume = 0;
 	}
 
 	public void EnableSound()
