@@ -118,6 +118,65 @@ public class NetworkTests
 		Assert.Contains("percent->" + noti.percent + " rank->1", log.ToString());
 	}
 
+	[Fact] // rule (J14): a send cut off by switching the component off holds back no send after reconnecting
+	public void SendsGoOutAfterReconnectingFromACutSend()
+	{
+		Scene.Reset();
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Server.ReceiveBufferSize = 4096;
+		listener.Start();
+		try
+		{
+			var net = Scene.Make<NetworkInstance>("NetworkInstance", n => { n.address = "127.0.0.1"; n.port = ((IPEndPoint)listener.LocalEndpoint).Port; });
+			using (Socket peer = listener.AcceptSocket())
+			{
+				Assert.True(NetHelp.Wait(() => net.connected));
+				((TCPConnectionAsync)Scene.Get(net, "_tcp")).socket.SendBufferSize = 4096;
+				// The peer reads nothing, so this send is still going when the component is switched off.
+				Assert.True(net.SendProtocol(0, new MessageUploadScoreReq { mac = new string('x', 1 << 20) }));
+				net.enabled = false;
+				Thread.Sleep(50);
+			}
+			MessageUploadScoreNoti noti = null;
+			net.receiveHandler += (o, e) => noti = o as MessageUploadScoreNoti;
+			net.port = ServerStandIn.TcpPort;
+			net.enabled = true;
+			Assert.True(NetHelp.Wait(() => net.connected));
+			Assert.True(net.SendProtocol(0, new MessageUploadScoreReq { mac = "j14-again", newscore = 1 }));
+			Assert.True(NetHelp.Wait(() => noti != null));
+		}
+		finally { listener.Stop(); }
+	}
+
+	[Fact] // rule (J14): switched off while a connect is pending and on again, the component connects and stays on
+	public void ReenabledWhileConnectingConnectsAndStaysOn()
+	{
+		Scene.Reset();
+		// A listener whose backlog is full takes no more connects, so the next one stays pending.
+		var full = new TcpListener(IPAddress.Loopback, 0);
+		full.Start(1);
+		var fillers = new List<Socket>();
+		try
+		{
+			var ep = (IPEndPoint)full.LocalEndpoint;
+			do fillers.Add(new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp));
+			while (fillers.Last().ConnectAsync(ep).Wait(200));
+			var net = Scene.Make<NetworkInstance>("NetworkInstance", n => { n.address = "127.0.0.1"; n.port = ep.Port; });
+			EngineHost.Frames(2);
+			Assert.False(net.connected);
+			net.enabled = false;
+			// The cut connect's callback has run before the component is switched on again.
+			Assert.True(((TCPConnectionAsync)Scene.Get(net, "_tcp")).connectResult.AsyncWaitHandle.WaitOne(1000));
+			Thread.Sleep(50);
+			net.port = ServerStandIn.TcpPort;
+			net.enabled = true;
+			Assert.True(NetHelp.Wait(() => net.connected));
+			EngineHost.Frames(3);
+			Assert.True(net.enabled);
+		}
+		finally { fillers.ForEach(s => s.Dispose()); full.Stop(); }
+	}
+
 	[Fact] // rule (issue 8): however the bytes arrive, frames come out whole and in order
 	public void PacketizerJoinsSplitFramesAndSplitsJoinedOnes()
 	{

@@ -35,8 +35,8 @@ namespace Project.Net {
 		BlowFish _blow;
 
 		/// <summary>
-		/// True while a chain of BeginSend calls is outstanding; only _OnBeginSend clears it, once
-		/// the queue is empty.
+		/// True while a chain of BeginSend calls is outstanding; _OnBeginSend clears it once the
+		/// queue is empty, and Close clears it and the queue.
 		/// </summary>
 		bool _isSending;
 		ProtocolPacketizer _packetizer;
@@ -212,21 +212,20 @@ namespace Project.Net {
         public void SendBytes(byte[] data) {
             // A block goes straight to the socket only when no send is in flight and the
             // connection is up. Otherwise it waits in the queue, which is drained only when an
-            // in-flight send completes.
+            // in-flight send completes. The flag is tested under the queue's lock, under which the
+            // send callback clears it, so no block is queued just after the chain has ended.
             DataBlock msgBlock = new DataBlock(data);
-            if (!_isSending) {
-                if (null != _sock && _state == SocketState.Connected) {
-                    _isSending = true;
-                    _sock.BeginSend(msgBlock.data, msgBlock.offset, msgBlock.size, SocketFlags.None, new AsyncCallback(_OnBeginSend), msgBlock);
+            lock (_sendQueue) {
+                if (!_isSending) {
+                    if (null != _sock && _state == SocketState.Connected) {
+                        _isSending = true;
+                        _sock.BeginSend(msgBlock.data, msgBlock.offset, msgBlock.size, SocketFlags.None, new AsyncCallback(_OnBeginSend), msgBlock);
+                    } else {
+                        _sendQueue.PushBack(msgBlock);
+                    }
                 } else {
-                    lock (_sendQueue) {
-						_sendQueue.PushBack(msgBlock);
-					}
+                    _sendQueue.PushBack(msgBlock);
                 }
-            } else {
-                lock (_sendQueue) {
-					_sendQueue.PushBack(msgBlock);
-				}
             }
         }
 
@@ -260,15 +259,21 @@ namespace Project.Net {
                 return;
             }
             // The state is set before the socket closes, so callbacks that fail on the closed
-            // socket see a state other than Connected and report no error.
+            // socket see a state other than Connected, or for a connect a socket other than the
+            // current one, and report no error.
             _state = SocketState.Closed;
 			if (null != _sock) {
 				_sock.Close();
 				_sock = null;
 			}
 			// Dropping buffered bytes keeps a partial frame from the old connection from being
-			// joined to data from the next one.
+			// joined to data from the next one; a send cut off by the close leaves no flag or
+			// queued block to hold back the next connection's sends.
 			_packetizer.Clear();
+			lock (_sendQueue) {
+				_isSending = false;
+				while (!_sendQueue.Pop().IsEmpty()) {}
+			}
 
             if (null != Closed) {
                 Closed(this, EventArgs.Empty);
@@ -294,8 +299,10 @@ namespace Project.Net {
                     _state = SocketState.Closing;
                 }
             } catch (Exception e) {
-                PrintError(e);
-                _state = SocketState.Closing;
+                if (ar.AsyncState == _sock) {
+                    PrintError(e);
+                    _state = SocketState.Closing;
+                }
             }
         }
 
@@ -319,12 +326,11 @@ namespace Project.Net {
                     DataBlock msgBlock;
                     lock (_sendQueue) {
 						msgBlock = _sendQueue.Pop();
+						_isSending = !msgBlock.IsEmpty();
 					}
 					
                     if (!msgBlock.IsEmpty()) {
                         _sock.BeginSend(msgBlock.data, msgBlock.offset, msgBlock.size, SocketFlags.None, new AsyncCallback(_OnBeginSend), msgBlock);
-                    } else {
-                        _isSending = false;
                     }
                 }
             } catch (Exception e) {
