@@ -61,14 +61,19 @@ public class Announcement : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The animation trigger and the texture swap both wait until the download has finished.
+	/// The animation trigger and the texture swap both wait until the download has finished, and
+	/// a failed download shows nothing.
 	/// </summary>
 	private IEnumerator ShowAd(string url)
 	{
 		WWW www = new WWW(url);
 		yield return www;
-		this.a.SetTrigger("a1");
-		base.gameObject.GetComponent<Renderer>().material.mainTexture = www.texture;
+		if (www.error == null)
+		{
+			this.a.SetTrigger("a1");
+			base.gameObject.GetComponent<Renderer>().material.mainTexture = www.texture;
+		}
+		www.Dispose();
 		yield return null;
 	}
 }

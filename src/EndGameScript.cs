@@ -196,11 +196,13 @@ public class EndGameScript : MonoBehaviour {
                 TimeReceived(false, System.DateTime.Now, gift, sendTimeReceivedEvent);
             }
             else {
+                // A body that is no number (an error or maintenance page) counts as a failure.
                 double timestamp;
-                double.TryParse(wwwRequest.text, out timestamp);
+                bool parsed = double.TryParse(wwwRequest.text, out timestamp);
 
-                TimeReceived(true, TimestampToDateTime(timestamp), gift, sendTimeReceivedEvent);
+                TimeReceived(parsed, parsed ? TimestampToDateTime(timestamp) : System.DateTime.Now, gift, sendTimeReceivedEvent);
             }
+            wwwRequest.Dispose();
         }
         else {
             wwwRequest.Dispose();

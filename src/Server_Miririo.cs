@@ -494,7 +494,7 @@ public class Server_Miririo : MonoBehaviour
         if (w.isDone && w.error == null)
         {
             DateTime serverDT = Convert.ToDateTime(w.text);
-            int ts = serverDT.Date.Day - System.DateTime.Now.Day;
+            int ts = (serverDT.Date - System.DateTime.Now.Date).Days;
 
 
             if (ts == 0)
@@ -509,12 +509,12 @@ public class Server_Miririo : MonoBehaviour
             {
                 if (PlayerPrefs.GetString("TodayTime") == string.Empty)
                 {
-                    PlayerPrefs.SetString("TodayTime", serverDT.Date.Day.ToString());
+                    PlayerPrefs.SetString("TodayTime", serverDT.Date.ToString("yyyy-MM-dd"));
                     isNewDay = true;
                 }
-                else if (DateTime.Now.Day.ToString() != PlayerPrefs.GetString("TodayTime"))
+                else if (DateTime.Now.ToString("yyyy-MM-dd") != PlayerPrefs.GetString("TodayTime"))
                 {
-                    PlayerPrefs.SetString("TodayTime", serverDT.Date.Day.ToString());
+                    PlayerPrefs.SetString("TodayTime", serverDT.Date.ToString("yyyy-MM-dd"));
                     isNewDay = true;
                 }
                 else
@@ -543,6 +543,7 @@ public class Server_Miririo : MonoBehaviour
     //兑换礼品码
     public IEnumerator Gift_GetPid(string code)
     {
+        reward_type = "-1";
         string url = exchange;
 
         var form = new WWWForm();
@@ -598,6 +599,7 @@ public class Server_Miririo : MonoBehaviour
             newscore = MyScore
         };
         Project.Net.NetworkInstance.instance.SendProtocol((int)MsgId, body);
+        Project.Net.NetworkInstance.instance.receiveHandler -= Receive;
         Project.Net.NetworkInstance.instance.receiveHandler += Receive;
     }
     private void Receive(object ob, EventArgs ar)

@@ -129,13 +129,13 @@ public class LoadingTests
 	{
 		Scene.Reset();
 		if (lastDay != "never")
-			PlayerPrefs.SetString("TodayTime", DateTime.Now.AddDays(lastDay == "yesterday" ? -1 : 0).Day.ToString());
+			PlayerPrefs.SetString("TodayTime", DateTime.Now.AddDays(lastDay == "yesterday" ? -1 : 0).ToString("yyyy-MM-dd"));
 		Server_Miririo server = Scene.Make<Server_Miririo>("Server_Miririo", ServerStandIn.PointAtStandIn);
 		server.StartCoroutine((System.Collections.IEnumerator)Scene.Call(server, "LoadTime"));
 		Assert.True(EngineHost.RunUntil(() => Server_Miririo.isOnlineTime, 300));
 
 		Assert.Equal(newDay, Server_Miririo.isNewDay);
-		Assert.Equal(DateTime.Now.Day.ToString(), PlayerPrefs.GetString("TodayTime"));
+		Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd"), PlayerPrefs.GetString("TodayTime"));
 		Assert.Equal(newDay ? "1" : "", PlayerPrefs.GetString("Signed"));
 		Assert.Equal(newDay ? 1 : 0, PlayerPrefs.GetInt("DailyPopShow"));
 	}

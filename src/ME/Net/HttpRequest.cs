@@ -64,7 +64,9 @@ namespace ME.Net
         public void OnRequest()
         {
             _time_start = Time.realtimeSinceStartup;
-            // The timer restarts on every call, but a running WWW is kept.
+            // The timer restarts on every call, but a running WWW is kept. An earlier request's
+            // failure does not carry over to this one.
+            _fail = false;
             if (_www == null)
                 _www = new WWW(_url);
         }

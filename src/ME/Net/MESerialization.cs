@@ -124,9 +124,9 @@ namespace ME.Net {
 			if (remain < sizeof(Int16)) {
                 throw new IndexOutOfRangeException(string.Format("size {0} pos {1}", _data.Length, _pos));
 			}
-            // The 16-bit prefix is big-endian and counts encoded bytes, not characters: bytes 00
-            // 03 'a' 'b' 'c' yield "abc" and advance the cursor by 5.
-            Int16 size = IPAddress.NetworkToHostOrder(BitConverter.ToInt16(_data, _pos));
+            // The 16-bit prefix is big-endian, unsigned as WriteString writes it, and counts encoded
+            // bytes, not characters: bytes 00 03 'a' 'b' 'c' yield "abc" and advance the cursor by 5.
+            UInt16 size = (UInt16)IPAddress.NetworkToHostOrder(BitConverter.ToInt16(_data, _pos));
             if (remain < size + 2) {
                 throw new IndexOutOfRangeException(string.Format("size {0} pos {1}", _data.Length, _pos));
 			}
@@ -297,8 +297,11 @@ namespace ME.Net {
 
 		public void WriteString(string value) {
 			byte[] strBytes = _encode.GetBytes(value);
-            // The prefix is the encoded byte count as a big-endian Int16 and is written before the
-            // bytes themselves.
+            // The prefix is the encoded byte count as a big-endian UInt16 and is written before the
+            // bytes themselves; a longer string has no prefix that fits.
+            if (strBytes.Length > UInt16.MaxValue) {
+                throw new ArgumentOutOfRangeException("value", strBytes.Length, "encoded string longer than 65535 bytes");
+            }
             Int16 len = IPAddress.HostToNetworkOrder((Int16)strBytes.Length);
 			byte[] data = BitConverter.GetBytes(len);
 			_ms.Write(data, 0, data.Length);
