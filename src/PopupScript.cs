@@ -70,13 +70,13 @@ public class PopupScript : MonoBehaviour
     {
         if (_timerCoroutine != null)
         {
+            StopCoroutine(_timerCoroutine);
             if (Application.internetReachability == NetworkReachability.NotReachable)
             {
                 Debug.Log(".");
             }
             else
             {
-                StopCoroutine(_timerCoroutine);
                 _animator.SetTrigger("hide");
                 _timerCoroutine = null;
                 OnHidePopupPrice();

@@ -325,6 +325,26 @@ public class EndOfRunTests
 		Assert.Equal(new[] { "show" }, banner.GetComponent<Animator>().Triggers);
 	}
 
+	[Fact] // J16: offline, a gift popup closed by the prize machine stops its timer, so it closes once
+	public void AnOfflineGiftPopupClosesOnce()
+	{
+		Scene.Reset();
+		var rig = new RunRig();
+		int closed = 0;
+		PopupScript.OnPopupClosed += () => closed++;
+		Application.internetReachability = NetworkReachability.NotReachable;
+		try
+		{
+			rig.Gift.gameObject.SetActive(true);
+			rig.Gift.Show();
+			EngineHost.Frames(30);
+			rig.Gift.HideGiftPopup();
+			EngineHost.Frames(300);
+		}
+		finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
+		Assert.Equal(1, closed);
+	}
+
 	/// <summary>A banner on the gameplay scene, the last gift check stored that many hours ago, once the time server has answered.</summary>
 	static FreeGiftBannerScript BannerAfterTimeCheck(double hoursSinceCheck, string timeServer)
 	{
