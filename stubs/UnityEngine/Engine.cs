@@ -1,11 +1,13 @@
 // Stands in for the Unity engine's services: Time, PlayerPrefs (in memory), Application, Screen,
 // SystemInfo, Input (state a host sets through EngineHost), Debug (to the console), SceneManager and
-// Resources (scenes and art are not here: loads are recorded, art is a blank placeholder), WWW and
-// WWWForm (real HTTP in the background), Texture2D and RenderTexture (sizes and blank PNGs).
+// Resources (scenes and art are not here: loads are recorded, art is a blank placeholder; it finds
+// the objects not yet destroyed, textures among them), WWW and WWWForm (real HTTP in the
+// background), Texture2D and RenderTexture (sizes and blank PNGs).
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
@@ -88,7 +90,9 @@ namespace UnityEngine
 		public static void CaptureScreenshot(string filename)
 		{
 			if (isMobilePlatform) filename = Path.Combine(persistentDataPath, filename);
-			File.WriteAllBytes(filename, new Texture2D(Screen.width, Screen.height).EncodeToPNG());
+			var shot = new Texture2D(Screen.width, Screen.height);
+			File.WriteAllBytes(filename, shot.EncodeToPNG());
+			Object.Destroy(shot); // Unity keeps no texture of its own capture
 		}
 	}
 
@@ -182,10 +186,23 @@ namespace UnityEngine
 			return g;
 		}
 		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
+
+		static readonly List<Texture> s_textures = new List<Texture>();
+		internal static void Add(Texture texture) { s_textures.Add(texture); }
+
+		/// <summary>Every object not yet destroyed, in a scene or not: game objects, their components and textures.</summary>
+		public static T[] FindObjectsOfTypeAll<T>() where T : Object
+		{
+			s_textures.RemoveAll(t => t._destroyed);
+			var all = new List<Object>(s_textures);
+			foreach (GameObject g in EngineHost.AllObjects()) { all.Add(g); all.AddRange(g._components); }
+			return all.OfType<T>().Where(o => o != null).ToArray();
+		}
 	}
 
 	public class Texture : Object
 	{
+		public Texture() { Resources.Add(this); }
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
 	}
