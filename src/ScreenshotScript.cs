@@ -85,6 +85,7 @@ public class ScreenshotScript : MonoBehaviour {
                 ShareScript.ShareImage(path);
 			}
 		}
+		Destroy(screenShot);
     }
 
 	public void ifTimeLineT()

@@ -38,6 +38,7 @@ public class ShareHome : MonoBehaviour
         mTexture.ReadPixels(mRect, 0, 0);
         mTexture.Apply();
         byte[] bytes = mTexture.EncodeToPNG();
+        Destroy(mTexture);
         System.IO.File.WriteAllBytes(mFilePath, bytes);
 
         Debug.Log("路径:" + mFilePath);

@@ -44,6 +44,7 @@ public class ShareTests
 		var shot = Wired<ScreenshotScript>();
 		var debug = Wired<DebugCanvas>();
 		EngineHost.Frame();
+		int textures = Resources.FindObjectsOfTypeAll<Texture2D>().Length;
 
 		shot.MakeScreenshot();
 		EngineHost.Frames(3);
@@ -57,5 +58,6 @@ public class ShareTests
 		debug.ScreenShare();
 		EngineHost.Frames(3);
 		AssertSharedPng("screencapture.png", true);
+		Assert.Equal(textures, Resources.FindObjectsOfTypeAll<Texture2D>().Length); // each capture frees its texture
 	}
 }
