@@ -351,7 +351,7 @@ public class CharacterActivation : MonoBehaviour {
 
         foreach (Transform item in transform)
         {
-            if (item == _currentSelectedAvatar)
+            if (item.name == avatarName)
             {
                 SetColoredAvatar(item.GetComponent<MeshRenderer>());
             }

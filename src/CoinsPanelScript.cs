@@ -129,7 +129,7 @@ public class CoinsPanelScript : MonoBehaviour
     {
         var maxCoinsPanelScript = GameStateSingleton.Instance.TotalCoins + newCoins;
         while (GameStateSingleton.Instance.TotalCoins < maxCoinsPanelScript) {
-            var coinsAdded = (Convert.ToInt16(_allCoins.text) + 2);
+            var coinsAdded = (Convert.ToInt32(_allCoins.text) + 2);
             if (coinsAdded < maxCoinsPanelScript) {
                 GameStateSingleton.Instance.TotalCoins = coinsAdded;
             }

@@ -395,7 +395,7 @@ public class DebugCanvas : MonoBehaviour
 	{
 		Plugin_Miririo plugin_Miririo = new Plugin_Miririo();
 		// Passes false as the second argument to SharePNG, while CorSharePNG passes true.
-		plugin_Miririo.SharePNG("/storage/emulated/0/Android/data/com.zalderex.giveitup2/files/screencapture.png", false);
+		plugin_Miririo.SharePNG(path, false);
 	}
 
 	public void Exit()

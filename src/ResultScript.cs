@@ -84,6 +84,7 @@ public class ResultScript : MonoBehaviour
     private void Awake()
     {
         rs = this;
+        settingNum = shareNum = 0;
         _canvas.worldCamera = Camera.main;
         _animator = GetComponent<Animator>();
         PopupScript.OnPopupClosed += Show;
