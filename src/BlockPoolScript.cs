@@ -176,6 +176,11 @@ public class BlockPoolScript : MonoBehaviour
         _spawnedBlocks++;
 
         BlockScript block = GetAvailableBlock();
+        if (block == null)
+        {
+            _spawnedBlocks--;
+            return;
+        }
 
         block.IsEnabled = true;
 

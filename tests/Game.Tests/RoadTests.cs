@@ -55,4 +55,27 @@ public class RoadTests
 		Assert.True(row.gameObject.activeSelf);
 		Assert.All(coins, c => Assert.True(c.IsEnabled));
 	}
+
+	[Fact] // J9: a block asked for while every block is on the road is skipped, and the turn still comes after its blocks
+	public void ABlockAskedForWhileAllAreOnTheRoadIsSkipped()
+	{
+		Scene.Reset();
+		GameStateSingleton.Instance.WasTutorialShowed = true;
+		var s = GameplayScene.Build(road: true);
+		Scene.Set(InvisibleOffsetScript.Instance, "_zOffset", -1000f);
+		bool started = false;
+		MagnetoScript.OnGameStart += m => started = true;
+		EngineHost.Frames(2);
+		s.StartRun();
+		Assert.True(EngineHost.RunUntil(() => started, 900));
+		for (int i = 0; i < 4; i++) s.Road.SpawnBlock();
+		Assert.All(s.Blocks, b => Assert.True(b.IsEnabled));
+		for (int i = 0; i < 7; i++)
+		{
+			Assert.Equal(-100f, s.Turns[1].transform.position.z);
+			s.Blocks.OrderBy(b => b.transform.position.z).First().Despawn();
+			s.Road.SpawnBlock();
+		}
+		Assert.Equal(s.Blocks.Max(b => b.transform.position.z) + 6, s.Turns[1].transform.position.z, 3);
+	}
 }
