@@ -166,7 +166,6 @@ public class BlockScript : AObjectScript
 		transform.rotation = rotation;
 
 		Respawn(position, false);
-		OnRespawned(this);
 	}
 
 	public void SpawnedRoad(SpawnAreaType[] type)

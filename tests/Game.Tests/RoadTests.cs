@@ -78,4 +78,18 @@ public class RoadTests
 		}
 		Assert.Equal(s.Blocks.Max(b => b.transform.position.z) + 6, s.Turns[1].transform.position.z, 3);
 	}
+
+	[Fact] // J9: a block placed on the road tells so once
+	public void APlacedBlockTellsItIsPlacedOnce()
+	{
+		Scene.Reset();
+		var s = GameplayScene.Build(road: true);
+		EngineHost.Frames(2);
+		BlockScript block = s.Blocks.First(b => !b.IsEnabled);
+		int told = 0;
+		block.OnRespawned += b => told++;
+		block.Respawn(new Vector3(0, 0, 60), Quaternion.identity, BlockDirection.UP, 6);
+		EngineHost.Frames(3);
+		Assert.Equal(1, told);
+	}
 }
