@@ -23,6 +23,7 @@ public class ObstacleMovementScript : AObstacleScript
 	private Renderer[] _renderers;
 	private Collider[] _colliders;
 	private float _y;
+	private Quaternion _rotation;
 
 	void Awake()
 	{
@@ -31,6 +32,7 @@ public class ObstacleMovementScript : AObstacleScript
 
 		_invisibleChecker.OnVisible += IsVisible;
 		_y = transform.position.y;
+		_rotation = transform.localRotation;
 	}
 
 	public float MovementSpeed
@@ -81,6 +83,7 @@ public class ObstacleMovementScript : AObstacleScript
 		if (localPosition)
 		{
 			transform.localPosition = position;
+			transform.localRotation = _rotation;
 		}
 		else
 		{

@@ -92,4 +92,32 @@ public class RoadTests
 		EngineHost.Frames(3);
 		Assert.Equal(1, told);
 	}
+
+	[Fact] // J9: a moving obstacle in a row heads the same way each time the row is placed
+	public void AMovingObstacleInARowHeadsTheSameWayEachTimeTheRowIsPlaced()
+	{
+		Scene.Reset();
+		Scene.Make<InvisibleOffsetScript>("InvisibleOffset", o => Scene.Set(o, "_zOffset", -1000f));
+		ObstacleMovementScript car = null;
+		var pool = Scene.Make<DecorPoolScript>("DecorPool", d =>
+		{
+			var row = Scene.Make<CompositeDecorScript>("CarRow", c =>
+			{
+				car = Scene.Make<ObstacleMovementScript>("car", m =>
+				{
+					Scene.Set(m, "_renderer", m.gameObject.AddComponent<MeshRenderer>());
+					Scene.Set(m, "_invisibleChecker", m.gameObject.AddComponent<InvisibleCheckerScript>());
+					Scene.Set(m, "_current", ObstacleMovementScript.MovementDirection.BACKWARD);
+				}, c.transform);
+				Scene.Set(c, "_objects", new AObjectScript[] { car });
+			}, d.transform);
+			Scene.Set(d, "_decors", new[] { new DecorPoolScript.ObjectPool { name = "cars", objects = new AObjectScript[] { row } } });
+		});
+		for (int i = 0; i < 2; i++)
+		{
+			Assert.True(pool.SpawnDecor("cars", new Vector3(0, 0, 20), Quaternion.identity, BlockDirection.UP));
+			Assert.Equal(-1f, car.transform.forward.z, 3);
+			car.Despawn();
+		}
+	}
 }
