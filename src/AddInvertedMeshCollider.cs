@@ -4,6 +4,8 @@ using UnityEngine;
 
 public class AddInvertedMeshCollider : MonoBehaviour {
 
+    bool _inverted;
+
     void Awake()
     {	
         InvertMesh();
@@ -18,6 +20,8 @@ public class AddInvertedMeshCollider : MonoBehaviour {
 
     void InvertMesh()
     {
+        if (_inverted) return;
+        _inverted = true;
         Mesh mesh = GetComponent<MeshFilter>().mesh;
         mesh.triangles = mesh.triangles.Reverse().ToArray();
     }

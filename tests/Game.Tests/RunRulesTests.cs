@@ -113,4 +113,14 @@ public class RunRulesTests
 		PlayerPrefs.SetString("TencentUserID", "u2");
 		Assert.False(obstacles.IsObstacleInPrefs("dog"));
 	}
+
+	[Fact]
+	public void AnInvertedMeshColliderTakesTheMeshTurnedInsideOut()
+	{
+		Scene.Reset();
+		var dome = Scene.Make<AddInvertedMeshCollider>("Dome", a => a.gameObject.AddComponent<MeshFilter>().mesh.triangles = new[] { 0, 1, 2 });
+		dome.CreateInvertedMeshCollider();
+		Assert.Equal(new[] { 2, 1, 0 }, dome.GetComponent<MeshFilter>().mesh.triangles);
+		Assert.NotNull(dome.GetComponent<MeshCollider>());
+	}
 }
