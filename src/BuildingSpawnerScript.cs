@@ -45,7 +45,7 @@ public class BuildingSpawnerScript : ASpawnerScript
 			return;
 		}
         int i = UnityEngine.Random.Range(0, _namePool.Length);
-        int j = (i + 1) % _namePool.Length;
+        int j = i;
 
         bool isSpawned = false;
         do

@@ -10,7 +10,7 @@ public class PavementSpawnerScript : SpawnerScript
             return;
         }
         int i = UnityEngine.Random.Range(0, _namePool.Length);
-        int j = (i + 1) % _namePool.Length;
+        int j = i;
 
         bool isSpawned = false;
         do

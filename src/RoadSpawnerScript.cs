@@ -89,7 +89,7 @@ public class RoadSpawnerScript : ASpawnerScript
         Vector3 randShift = new Vector3(UnityEngine.Random.Range(-x, x) / 2, 0, UnityEngine.Random.Range(-z, z) / 2);
 
         int i = UnityEngine.Random.Range(0, _namePool.Length);
-        int p = (i + 1) % _namePool.Length;
+        int p = i;
 
         bool isSpawnedObject = false;
 

@@ -33,7 +33,7 @@ public class SpawnerScript : ASpawnerScript
             return;
         }
         int i = UnityEngine.Random.Range(0, _namePool.Length);
-        int j = (i + 1) % _namePool.Length;
+        int j = i;
 
         bool isSpawned = false;
         do
