@@ -304,7 +304,7 @@ public class CameraScript : MonoBehaviour
 
       t = Mathf.Clamp(t + Time.smoothDeltaTime, 0, time);
 
-      _focusPoint = Vector3.Lerp(_focusPoint, focusTo, t);
+      _focusPoint = Vector3.Lerp(_focusPoint, focusTo, t / time);
       _positionPoint = Vector3.Lerp(_positionPoint, positionTo, t / time);
     }
 

@@ -142,7 +142,7 @@ public class GluedPoolScript : MonoBehaviour
 	
 	public bool Spawn(string name, Transform spawnPlace, float maxHeight)
 	{
-        if (spawnPlace == null)
+        if (spawnPlace == null || !_pool.ContainsKey(name))
         {
             return false;
         }

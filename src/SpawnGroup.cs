@@ -82,10 +82,11 @@ public class SpawnGroup
 
 		for (int i = 0; i < _spawnPoints.Count; i++)
 		{
-			if (min > _spawnPoints[i].SpawnPossibility)
+			float possibility = _spawnPoints[i].SpawnPossibility;
+			if (min > possibility)
 			{
 				index = i;
-				min = _spawnPoints[i].SpawnPossibility;
+				min = possibility;
 			}
 		}
 		return index;
