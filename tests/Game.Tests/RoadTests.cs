@@ -55,4 +55,69 @@ public class RoadTests
 		Assert.True(row.gameObject.activeSelf);
 		Assert.All(coins, c => Assert.True(c.IsEnabled));
 	}
+
+	[Fact] // J9: a block asked for while every block is on the road is skipped, and the turn still comes after its blocks
+	public void ABlockAskedForWhileAllAreOnTheRoadIsSkipped()
+	{
+		Scene.Reset();
+		GameStateSingleton.Instance.WasTutorialShowed = true;
+		var s = GameplayScene.Build(road: true);
+		Scene.Set(InvisibleOffsetScript.Instance, "_zOffset", -1000f);
+		bool started = false;
+		MagnetoScript.OnGameStart += m => started = true;
+		EngineHost.Frames(2);
+		s.StartRun();
+		Assert.True(EngineHost.RunUntil(() => started, 900));
+		for (int i = 0; i < 4; i++) s.Road.SpawnBlock();
+		Assert.All(s.Blocks, b => Assert.True(b.IsEnabled));
+		for (int i = 0; i < 7; i++)
+		{
+			Assert.Equal(-100f, s.Turns[1].transform.position.z);
+			s.Blocks.OrderBy(b => b.transform.position.z).First().Despawn();
+			s.Road.SpawnBlock();
+		}
+		Assert.Equal(s.Blocks.Max(b => b.transform.position.z) + 6, s.Turns[1].transform.position.z, 3);
+	}
+
+	[Fact] // J9: a block placed on the road tells so once
+	public void APlacedBlockTellsItIsPlacedOnce()
+	{
+		Scene.Reset();
+		var s = GameplayScene.Build(road: true);
+		EngineHost.Frames(2);
+		BlockScript block = s.Blocks.First(b => !b.IsEnabled);
+		int told = 0;
+		block.OnRespawned += b => told++;
+		block.Respawn(new Vector3(0, 0, 60), Quaternion.identity, BlockDirection.UP, 6);
+		EngineHost.Frames(3);
+		Assert.Equal(1, told);
+	}
+
+	[Fact] // J9: a moving obstacle in a row heads the same way each time the row is placed
+	public void AMovingObstacleInARowHeadsTheSameWayEachTimeTheRowIsPlaced()
+	{
+		Scene.Reset();
+		Scene.Make<InvisibleOffsetScript>("InvisibleOffset", o => Scene.Set(o, "_zOffset", -1000f));
+		ObstacleMovementScript car = null;
+		var pool = Scene.Make<DecorPoolScript>("DecorPool", d =>
+		{
+			var row = Scene.Make<CompositeDecorScript>("CarRow", c =>
+			{
+				car = Scene.Make<ObstacleMovementScript>("car", m =>
+				{
+					Scene.Set(m, "_renderer", m.gameObject.AddComponent<MeshRenderer>());
+					Scene.Set(m, "_invisibleChecker", m.gameObject.AddComponent<InvisibleCheckerScript>());
+					Scene.Set(m, "_current", ObstacleMovementScript.MovementDirection.BACKWARD);
+				}, c.transform);
+				Scene.Set(c, "_objects", new AObjectScript[] { car });
+			}, d.transform);
+			Scene.Set(d, "_decors", new[] { new DecorPoolScript.ObjectPool { name = "cars", objects = new AObjectScript[] { row } } });
+		});
+		for (int i = 0; i < 2; i++)
+		{
+			Assert.True(pool.SpawnDecor("cars", new Vector3(0, 0, 20), Quaternion.identity, BlockDirection.UP));
+			Assert.Equal(-1f, car.transform.forward.z, 3);
+			car.Despawn();
+		}
+	}
 }
