@@ -1,4 +1,4 @@
-// Tests of the end of a run: game over and continue (J10), ads (J11), results (J12), free gift (J16),
+// Tests of the end of a run: game over and continue, ads, results, free gift,
 // and the rules they rest on. RunRig builds the gameplay scene's objects that these jobs join.
 using System;
 using System.Collections.Generic;
@@ -133,7 +133,7 @@ sealed class RunRig
 
 public class EndOfRunTests
 {
-	[Fact] // J10
+	[Fact]
 	public void PayingCoinsContinuesTheRun()
 	{
 		Scene.Reset();
@@ -153,7 +153,7 @@ public class EndOfRunTests
 		Assert.Equal(0, rig.Skipped);
 	}
 
-	[Theory] // J10 rule: the continue offer needs 5 glued; price 10 + floor(0.6 * score^1.1 * 2); too few coins or time out skip to results
+	[Theory] // rule: the continue offer needs 5 glued; price 10 + floor(0.6 * score^1.1 * 2); too few coins or time out skip to results
 	[InlineData(4, 4, 100, true, null, null)]
 	[InlineData(5, 5, 100, true, "Continue", "17")]
 	[InlineData(5, 20, 10, true, "Continue", "42")]
@@ -183,7 +183,7 @@ public class EndOfRunTests
 		Assert.False(rig.Magneto.IsEnabled);
 	}
 
-	[Fact] // J11
+	[Fact]
 	public void WatchingAVideoContinuesTheRun()
 	{
 		Scene.Reset();
@@ -204,7 +204,7 @@ public class EndOfRunTests
 		Assert.Equal(0, GameStateSingleton.Instance.TotalCoins);
 	}
 
-	[Fact] // J11: the coins ad adds 35; the video for coins doubles the run's coins; no video ready skips to results
+	[Fact] // the coins ad adds 35; the video for coins doubles the run's coins; no video ready skips to results
 	public void AdsGiveCoinsOrSkip()
 	{
 		Scene.Reset();
@@ -235,7 +235,7 @@ public class EndOfRunTests
 		Assert.Equal(56, GameStateSingleton.Instance.TotalCoins);
 	}
 
-	[Fact] // J12
+	[Fact]
 	public void ResultsCountTheGluedObstacles()
 	{
 		Scene.Reset();
@@ -266,7 +266,7 @@ public class EndOfRunTests
 		Assert.False(newLogo.activeSelf);
 	}
 
-	[Theory] // J12 rule: total = sum of ceil(size * 2.6) * min(1 + i % 10, 10); Skip gives it at once
+	[Theory] // rule: total = sum of ceil(size * 2.6) * min(1 + i % 10, 10); Skip gives it at once
 	[InlineData(3, 1f)]
 	[InlineData(43, 1f, 1f, 2f, 1.5f)]
 	[InlineData(168, 1f, 1f, 1f, 1f, 1f, 1f, 1f, 1f, 1f, 1f, 1f)]
@@ -287,7 +287,7 @@ public class EndOfRunTests
 			"_getNowText", Rig.Text(b, "GetNow"), "_button", Scene.Part<Button>("Button", b.transform), "_animator", Rig.Animated(b), "_mainPanelAnimator", Rig.Animator(b, "Main")));
 	}
 
-	[Fact] // J16
+	[Fact]
 	public void FreeGiftEveryTwelveHours()
 	{
 		Scene.Reset();
@@ -325,7 +325,7 @@ public class EndOfRunTests
 		Assert.Equal(new[] { "show" }, banner.GetComponent<Animator>().Triggers);
 	}
 
-	[Fact] // J16: offline, a gift popup closed by the prize machine stops its timer, so it closes once
+	[Fact] // offline, a gift popup closed by the prize machine stops its timer, so it closes once
 	public void AnOfflineGiftPopupClosesOnce()
 	{
 		Scene.Reset();
@@ -358,7 +358,7 @@ public class EndOfRunTests
 		return banner;
 	}
 
-	[Fact] // J16: the banner counts down from the time server's answer
+	[Fact] // the banner counts down from the time server's answer
 	public void TheGiftBannerShowsTheTimeLeftFromTheServer()
 	{
 		var banner = BannerAfterTimeCheck(13, ServerStandIn.Url + "/timer");

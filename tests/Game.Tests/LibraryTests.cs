@@ -8,7 +8,7 @@ using Xunit;
 
 public class LibraryTests
 {
-	[Fact] // J29
+	[Fact]
 	public void WrittenIsReadBackAndQueuedIsPoppedInOrder()
 	{
 		Scene.Reset();
@@ -50,7 +50,7 @@ public class LibraryTests
 		Assert.True(q.Pop().IsEmpty());
 	}
 
-	[Theory] // rule (J29): a read on short data throws and leaves the cursor where it was
+	[Theory] // rule: a read on short data throws and leaves the cursor where it was
 	[InlineData("ReadByte", new byte[0])]
 	[InlineData("ReadSByte", new byte[0])]
 	[InlineData("ReadBoolean", new byte[0])]
@@ -74,7 +74,7 @@ public class LibraryTests
 		Assert.Equal(1, r.position);
 	}
 
-	[Fact] // rule (J29): a fetch gives its text, or isError, or "timeout" once its time is up
+	[Fact] // rule: a fetch gives its text, or isError, or "timeout" once its time is up
 	public void FetchGivesTextErrorOrTimeout()
 	{
 		Scene.Reset();

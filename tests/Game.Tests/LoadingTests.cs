@@ -60,7 +60,7 @@ static class LoadingScene
 
 public class LoadingTests
 {
-	[Fact] // J1
+	[Fact]
 	public void LoadingFetchesTheSettings()
 	{
 		Scene.Reset();
@@ -84,7 +84,7 @@ public class LoadingTests
 		Assert.Contains("InitAd(standin-ads)", AndroidJavaObject.Calls);
 	}
 
-	// J1 rules: what the loading screen ends in when the settings cannot all be had.
+	// What the loading screen ends in when the settings cannot all be had.
 	[Theory]
 	[InlineData("server down", 10, true, 1, false)]
 	[InlineData("no settings for the version", 10, true, 1, false)]
@@ -120,7 +120,7 @@ public class LoadingTests
 			Assert.Equal("", PlayerPrefs.GetString("isSDKNeed"));
 	}
 
-	// J1 rule: LoadTime marks a new day (Signed, DailyPopShow) once a day.
+	// LoadTime marks a new day (Signed, DailyPopShow) once a day.
 	[Theory]
 	[InlineData("never", true)]
 	[InlineData("yesterday", true)]
@@ -140,7 +140,7 @@ public class LoadingTests
 		Assert.Equal(newDay ? 1 : 0, PlayerPrefs.GetInt("DailyPopShow"));
 	}
 
-	// J1 rule: which login buttons DebugCanvas shows once loading is at 100, by the login flags.
+	// Which login buttons DebugCanvas shows once loading is at 100, by the login flags.
 	[Theory]
 	[InlineData(false, false, false, false, true, true)]
 	[InlineData(true, false, false, false, true, false)]
@@ -167,7 +167,7 @@ public class LoadingTests
 		Assert.Equal(diffQQ || diffWechat, DebugCanvas.isshowdiff);
 	}
 
-	[Fact] // J2
+	[Fact]
 	public void SplashFinishesAfterItsDelay()
 	{
 		Scene.Reset();

@@ -3,7 +3,7 @@ using Xunit;
 
 public class LoginTests
 {
-	[Fact] // J3: visitor login from the loading screen
+	[Fact] // visitor login from the loading screen
 	public void VisitorLogsIn()
 	{
 		Scene.Reset();
@@ -19,7 +19,7 @@ public class LoginTests
 		Assert.Single(AndroidJavaObject.Calls, "TencentLogin(0)");
 	}
 
-	// J3: WeChat/QQ login goes to the Android side, whose answers arrive through UnitySendMessage.
+	// WeChat/QQ login goes to the Android side, whose answers arrive through UnitySendMessage.
 	[Theory]
 	[InlineData("Login_WeChat", "TencentLogin(1)", "2", "wechat")]
 	[InlineData("Login_QQ", "TencentLogin(2)", "1", "qq")]
@@ -52,7 +52,7 @@ public class LoginTests
 			Assert.Equal(new[] { "1" }, EngineHost.ScenesRequested);
 	}
 
-	[Fact] // J3: logging out, from the loading screen and from the results
+	[Fact] // logging out, from the loading screen and from the results
 	public void LoggingOut()
 	{
 		Scene.Reset();
@@ -74,7 +74,7 @@ public class LoginTests
 		Assert.True(ResultScript.splash);
 	}
 
-	[Fact] // J3: Lk answers a pending diff login (ShowYi) and sends Escape on to ExitGame while lk is set
+	[Fact] // Lk answers a pending diff login (ShowYi) and sends Escape on to ExitGame while lk is set
 	public void LkDiffLoginAndEscape()
 	{
 		Scene.Reset();

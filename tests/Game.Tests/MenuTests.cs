@@ -1,5 +1,5 @@
-// Tests of the menus around the run: trophies (J20), sound and shadow settings (J21), achievements and
-// leaderboard (J26).
+// Tests of the menus around the run: trophies, sound and shadow settings, achievements and
+// leaderboard.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -16,7 +16,7 @@ public class MenuTests
 		});
 	}
 
-	[Fact] // J20
+	[Fact]
 	public void TrophiesTickTheGluedTypes()
 	{
 		Scene.Reset();
@@ -33,7 +33,7 @@ public class MenuTests
 		Assert.True(EngineHost.RunUntil(() => EngineHost.ScenesRequested.Contains("gameplay"), 100));
 	}
 
-	[Fact] // J21
+	[Fact]
 	public void SoundAndShadowSettings()
 	{
 		Scene.Reset();
@@ -75,7 +75,7 @@ public class MenuTests
 		Assert.Equal((true, true, true), (fake.activeSelf, coin.activeSelf, player.activeSelf));
 	}
 
-	[Fact] // J26
+	[Fact]
 	public void ScoresReachTheSocialStandIn()
 	{
 		Scene.Reset();

@@ -54,7 +54,7 @@ public class NetworkTests
 		return (rank, percent);
 	}
 
-	[Fact] // J13
+	[Fact]
 	public void WebUploadSetsRankAndTheResultShowsTheBest()
 	{
 		Scene.Reset();
@@ -94,7 +94,7 @@ public class NetworkTests
 		finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
 	}
 
-	[Fact] // J14
+	[Fact]
 	public void TcpUploadIsAnsweredThroughReceive()
 	{
 		Scene.Reset();
@@ -118,7 +118,7 @@ public class NetworkTests
 		Assert.Contains("percent->" + noti.percent + " rank->1", log.ToString());
 	}
 
-	[Fact] // rule (J14): a send cut off by switching the component off holds back no send after reconnecting
+	[Fact] // rule: a send cut off by switching the component off holds back no send after reconnecting
 	public void SendsGoOutAfterReconnectingFromACutSend()
 	{
 		Scene.Reset();
@@ -148,7 +148,7 @@ public class NetworkTests
 		finally { listener.Stop(); }
 	}
 
-	[Fact] // rule (J14): switched off while a connect is pending and on again, the component connects and stays on
+	[Fact] // rule: switched off while a connect is pending and on again, the component connects and stays on
 	public void ReenabledWhileConnectingConnectsAndStaysOn()
 	{
 		Scene.Reset();
@@ -177,7 +177,7 @@ public class NetworkTests
 		finally { fillers.ForEach(s => s.Dispose()); full.Stop(); }
 	}
 
-	[Fact] // rule (issue 8): however the bytes arrive, frames come out whole and in order
+	[Fact] // rule: however the bytes arrive, frames come out whole and in order
 	public void PacketizerJoinsSplitFramesAndSplitsJoinedOnes()
 	{
 		Scene.Reset();
@@ -224,7 +224,7 @@ public class NetworkTests
 		finally { listener.Stop(); }
 	}
 
-	[Fact] // J23
+	[Fact]
 	public void ValidCodeGivesItsReward()
 	{
 		Scene.Reset();
@@ -242,7 +242,7 @@ public class NetworkTests
 		Assert.Equal("1", Server_Miririo.reward_type);
 	}
 
-	[Fact] // rule (J23): a used code fails, even right after a good coin code
+	[Fact] // rule: a used code fails, even right after a good coin code
 	public void UsedCodeFails()
 	{
 		Scene.Reset();

@@ -4,7 +4,7 @@ using Xunit;
 
 public class PlatformTests
 {
-	[Fact] // J25
+	[Fact]
 	public void AnalyticsCallsAreRecorded()
 	{
 		Scene.Reset();
@@ -46,7 +46,7 @@ public class PlatformTests
 		return plugin;
 	}
 
-	[Fact] // J27
+	[Fact]
 	public void AndroidSideCallsAndCallbacks()
 	{
 		Scene.Reset();
@@ -87,7 +87,7 @@ public class PlatformTests
 		Assert.NotNull(announcement.GetComponent<Renderer>().material.mainTexture);
 	}
 
-	[Fact] // J27 rule: banner and ad readiness only when HW is 1; on channel wxgame the insert is the Tencent ad
+	[Fact] // rule: banner and ad readiness only when HW is 1; on channel wxgame the insert is the Tencent ad
 	public void NoBannerWithoutHWAndTencentAdOnWxgame()
 	{
 		Scene.Reset();
@@ -103,7 +103,7 @@ public class PlatformTests
 		Assert.Equal("", Plugin_Miririo.Prepared);
 	}
 
-	[Fact] // J28: the debug panel
+	[Fact] // the debug panel
 	public void DebugPanel()
 	{
 		Scene.Reset();
@@ -130,7 +130,7 @@ public class PlatformTests
 		Assert.False(PlayerPrefs.HasKey("IsSDKChannel"));
 	}
 
-	[Fact] // J28: FPS counters
+	[Fact] // FPS counters
 	public void FpsTextsFollowFrameTimes()
 	{
 		Scene.Reset();

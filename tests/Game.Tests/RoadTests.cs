@@ -4,7 +4,7 @@ using Xunit;
 
 public class RoadTests
 {
-	[Fact] // J9
+	[Fact]
 	public void TheRoadKeepsBeingPlacedAheadFromItsPools()
 	{
 		Scene.Reset();
@@ -30,7 +30,7 @@ public class RoadTests
 		Assert.Contains(s.Obstacles.Concat(s.CoinPool), o => o.IsEnabled && o.transform.position.z > 50);
 	}
 
-	[Fact] // J9: a composite coin row goes back to its pool once all its coins are gone
+	[Fact] // a composite coin row goes back to its pool once all its coins are gone
 	public void ACompositeRowReturnsToItsPoolWhenAllItsPartsDespawn()
 	{
 		Scene.Reset();
@@ -56,7 +56,7 @@ public class RoadTests
 		Assert.All(coins, c => Assert.True(c.IsEnabled));
 	}
 
-	[Fact] // J9: a block asked for while every block is on the road is skipped, and the turn still comes after its blocks
+	[Fact] // a block asked for while every block is on the road is skipped, and the turn still comes after its blocks
 	public void ABlockAskedForWhileAllAreOnTheRoadIsSkipped()
 	{
 		Scene.Reset();
@@ -79,7 +79,7 @@ public class RoadTests
 		Assert.Equal(s.Blocks.Max(b => b.transform.position.z) + 6, s.Turns[1].transform.position.z, 3);
 	}
 
-	[Fact] // J9: a block placed on the road tells so once
+	[Fact] // a block placed on the road tells so once
 	public void APlacedBlockTellsItIsPlacedOnce()
 	{
 		Scene.Reset();
@@ -93,7 +93,7 @@ public class RoadTests
 		Assert.Equal(1, told);
 	}
 
-	[Fact] // J9: a moving obstacle in a row heads the same way each time the row is placed
+	[Fact] // a moving obstacle in a row heads the same way each time the row is placed
 	public void AMovingObstacleInARowHeadsTheSameWayEachTimeTheRowIsPlaced()
 	{
 		Scene.Reset();

@@ -14,7 +14,7 @@ public class RunTests
 		return s;
 	}
 
-	[Fact] // J4
+	[Fact]
 	public void AFirstRunStartsWithTheTutorialAndRollsAtTheSpeedOfItsSize()
 	{
 		Scene.Reset();
@@ -51,7 +51,7 @@ public class RunTests
 		Assert.True(s.View.position.x > p.x);
 	}
 
-	[Fact] // J5, issue 6
+	[Fact]
 	public void TappingSwapsTheDirectionOnlyWhileTheBallIsEnabled()
 	{
 		Scene.Reset();
@@ -73,7 +73,7 @@ public class RunTests
 		Assert.NotEqual(dir, s.Movement.MovementDir);
 	}
 
-	[Fact] // J6, issue 6
+	[Fact]
 	public void SmallObstaclesAreRolledUpAndABigOneEndsTheRun()
 	{
 		var s = Running();
@@ -94,7 +94,7 @@ public class RunTests
 		Assert.Equal("最好成绩 1", s.BestText.text);
 	}
 
-	[Fact] // J6, J12: an obstacle still on its way onto the ball when the results show is put on the table once
+	[Fact] // an obstacle still on its way onto the ball when the results show is put on the table once
 	public void AnObstacleStillPulledInWhenResultsShowIsPutOnTheTableOnce()
 	{
 		var s = Running();
@@ -105,7 +105,7 @@ public class RunTests
 		Assert.Single(s.View.GetComponentsInChildren<GluedObjectScript>());
 	}
 
-	[Fact] // J6, J8: a shield saves one big hit
+	[Fact] // a shield saves one big hit
 	public void AShieldSavesOneBigHit()
 	{
 		var s = Running();
@@ -121,7 +121,7 @@ public class RunTests
 		Assert.False(s.Magneto.IsEnabled);
 	}
 
-	[Fact] // J6, J8: a shield not hit ends after its time, and the road may place a bonus again
+	[Fact] // a shield not hit ends after its time, and the road may place a bonus again
 	public void AShieldRunsOutAfterItsTime()
 	{
 		var s = Running();
@@ -132,7 +132,7 @@ public class RunTests
 		Assert.False(s.Magneto.IsEnabled);
 	}
 
-	[Fact] // J7
+	[Fact]
 	public void ATurnTurnsMovementCameraAndDistanceAndAWallEndsTheRun()
 	{
 		var s = Running();
@@ -163,7 +163,7 @@ public class RunTests
 		Assert.False(s.Magneto.IsEnabled);
 	}
 
-	[Fact] // J8
+	[Fact]
 	public void ACoinCountsAndASpeedoRunsByItselfForItsTime()
 	{
 		Scene.Reset();
@@ -195,7 +195,7 @@ public class RunTests
 		Assert.NotEqual(dir, s.Movement.MovementDir);
 	}
 
-	[Fact] // J8: the magnet pulls for its time
+	[Fact] // the magnet pulls for its time
 	public void AMagnetPullsSmallObstaclesForItsTime()
 	{
 		Scene.Reset();
@@ -221,7 +221,7 @@ public class RunTests
 		Assert.False(ABonusScript.gBonusRespawned);
 	}
 
-	[Fact] // J15
+	[Fact]
 	public void TheBestDistanceIsKeptAndMarkedOnTheNextRun()
 	{
 		var s = Running();
@@ -247,7 +247,7 @@ public class RunTests
 		return (T)boxed;
 	}
 
-	[Fact] // J24
+	[Fact]
 	public void TheRunTakesTheLookOfTheCurrentAvatarAndDropsItWhenResultsShow()
 	{
 		Scene.Reset();

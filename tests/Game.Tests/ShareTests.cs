@@ -1,4 +1,4 @@
-// Screenshot and share (J22).
+// Screenshot and share.
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -30,7 +30,7 @@ public class ShareTests
 		Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(path)[..4]);
 	}
 
-	[Fact] // J22
+	[Fact]
 	public void ScreenshotsAreWrittenAndShared()
 	{
 		Scene.Reset();

@@ -1,4 +1,4 @@
-// Tests of getting avatars: the prize machine (J17), the characters screen (J18), the paid avatar (J19),
+// Tests of getting avatars: the prize machine, the characters screen, the paid avatar,
 // and AvatarManager's rules.
 using System.Collections.Generic;
 using System.Linq;
@@ -76,7 +76,7 @@ sealed class ShopRig
 
 public class ShopTests
 {
-	[Fact] // J18
+	[Fact]
 	public void BuyingAnAvatarWithCoins()
 	{
 		Scene.Reset();
@@ -110,7 +110,7 @@ public class ShopTests
 		Assert.True(EngineHost.RunUntil(() => EngineHost.ScenesRequested.Contains("gameplay"), 200));
 	}
 
-	[Fact] // J19
+	[Fact]
 	public void BuyingThePaidAvatar()
 	{
 		Scene.Reset();
@@ -139,7 +139,7 @@ public class ShopTests
 		Assert.Equal("帅 鸡 球", shop.Name.text);
 	}
 
-	[Fact] // J17
+	[Fact]
 	public void PrizeMachineGivesARandomAvatar()
 	{
 		Scene.Reset();
