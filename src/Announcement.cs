@@ -26,8 +26,7 @@ public class Announcement : MonoBehaviour
 	{
 		get
 		{
-			bool flag = sInstance == null;
-			if (flag)
+			if (sInstance == null)
 			{
 				sInstance = Object.FindObjectOfType<Announcement>();
 			}

@@ -25,8 +25,7 @@ public class Lk : UnityEngine.MonoBehaviour
 
 	private void Update()
 	{
-		bool flag = Lk.lk && UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.Escape);
-		if (flag)
+		if (Lk.lk && UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.Escape))
 		{
 			Plugin_Miririo.Instance.Exit(true);
 		}
