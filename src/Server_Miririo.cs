@@ -488,8 +488,7 @@ public class Server_Miririo : MonoBehaviour
     }
     IEnumerator LoadTime()
     {
-        string s = time;
-        var w = new WWW(s);
+        var w = new WWW(time);
         yield return w;
         if (w.isDone && w.error == null)
         {
@@ -592,13 +591,13 @@ public class Server_Miririo : MonoBehaviour
             print("Mac = " + n.GetPhysicalAddress().ToString());
         }
 
-        int MsgId = 1;
+        int sessionId = 1;
         pelvavio.game.MessageUploadScoreReq body = new pelvavio.game.MessageUploadScoreReq()
         {
             mac = MyMac,
             newscore = MyScore
         };
-        Project.Net.NetworkInstance.instance.SendProtocol((int)MsgId, body);
+        Project.Net.NetworkInstance.instance.SendProtocol(sessionId, body);
         Project.Net.NetworkInstance.instance.receiveHandler -= Receive;
         Project.Net.NetworkInstance.instance.receiveHandler += Receive;
     }
