@@ -186,12 +186,7 @@ public class GCControler : MonoBehaviour {
 
 	public static void GCReportScore(long score)
 	{
-		string ID = "ANDROID_LEADERBOARD_ID";
-
-		long scoreToReport = score;
-		string myLeaderboard = ID;
-
-		Social.ReportScore (scoreToReport, myLeaderboard, result => {
+		Social.ReportScore (score, "ANDROID_LEADERBOARD_ID", result => {
 	
 			if (result)
 				Debug.Log ("Successfully score saved");
