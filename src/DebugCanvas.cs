@@ -104,8 +104,7 @@ public class DebugCanvas : MonoBehaviour
 	{
 		// Checking that the saved path exists first means a missing file leaves the default
 		// background in place.
-		bool flag = File.Exists(PlayerPrefs.GetString("LoadPNGBackGround"));
-		if (flag)
+		if (File.Exists(PlayerPrefs.GetString("LoadPNGBackGround")))
 		{
 			// LoadImage replaces the texture's size with the image's own size, so 1920x1080 is
 			// only the starting allocation.
@@ -113,8 +112,7 @@ public class DebugCanvas : MonoBehaviour
 			texture2D.LoadImage(File.ReadAllBytes(PlayerPrefs.GetString("LoadPNGBackGround")));
 			this.backgroud.GetComponent<Renderer>().material.mainTexture = texture2D;
 		}
-		bool flag2 = this.isPanelTestButton;
-		if (flag2)
+		if (this.isPanelTestButton)
 		{
 			this.PanelTestButton.SetActive(true);
 		}
@@ -137,8 +135,7 @@ public class DebugCanvas : MonoBehaviour
 	{
 		this.ResultText.text = "Progress:" + Server_Miririo.ServerProgress.ToString() + "%";
 		this.WaitBlockerTextButton.text = Server_Miririo.ServerProgress.ToString() + "%";
-		bool loadFailed = Server_Miririo.LoadFailed;
-		if (loadFailed)
+		if (Server_Miririo.LoadFailed)
 		{
 			this.ResultText2.text = string.Concat(new object[]
 			{
@@ -151,16 +148,14 @@ public class DebugCanvas : MonoBehaviour
 		this.ResultBuy.text = DebugCanvas.resultstring;
 		// Runs once, and only when the static lock is still set, progress is exactly 100 and
 		// isTencentButton is enabled.
-		bool flag = DebugCanvas.tencentbuttonlock && Server_Miririo.ServerProgress == 100 && this.isTencentButton;
-		if (flag)
+		if (DebugCanvas.tencentbuttonlock && Server_Miririo.ServerProgress == 100 && this.isTencentButton)
 		{
 			this.WaitBlockerLock = false;
 			this.WaitBlocker.SetActive(false);
 			DebugCanvas.tencentbuttonlock = false;
 			// Whether or not a login is already recorded, every branch below that runs shows the
 			// four login buttons. Checks later in the same frame can hide them again.
-			bool flag2 = !Plugin_Miririo.isQQlogin && !Plugin_Miririo.iswechatlogin;
-			if (flag2)
+			if (!Plugin_Miririo.isQQlogin && !Plugin_Miririo.iswechatlogin)
 			{
 				this.TencentButton.SetActive(true);
 				this.LoginButton_1.SetActive(true);
@@ -169,8 +164,7 @@ public class DebugCanvas : MonoBehaviour
 			}
 			else
 			{
-				bool flag3 = Plugin_Miririo.isdiffQQlogin || Plugin_Miririo.isdiffwechatlogin;
-				if (flag3)
+				if (Plugin_Miririo.isdiffQQlogin || Plugin_Miririo.isdiffwechatlogin)
 				{
 					this.TencentButton.SetActive(true);
 					this.LoginButton_1.SetActive(true);
@@ -179,8 +173,7 @@ public class DebugCanvas : MonoBehaviour
 				}
 				else
 				{
-					bool flag4 = !Plugin_Miririo.isdiffQQlogin && !Plugin_Miririo.isdiffwechatlogin;
-					if (flag4)
+					if (!Plugin_Miririo.isdiffQQlogin && !Plugin_Miririo.isdiffwechatlogin)
 					{
 						this.TencentButton.SetActive(true);
 						this.LoginButton_1.SetActive(true);
@@ -196,8 +189,7 @@ public class DebugCanvas : MonoBehaviour
 		}
 		// For builds without login buttons: once progress reaches 100 the blocker is hidden a
 		// single time, and TouchToStartButton stays hidden as well.
-		bool flag5 = this.WaitBlockerLock && Server_Miririo.ServerProgress == 100 && !this.isTencentButton;
-		if (flag5)
+		if (this.WaitBlockerLock && Server_Miririo.ServerProgress == 100 && !this.isTencentButton)
 		{
 			this.WaitBlockerLock = false;
 			this.WaitBlocker.SetActive(false);
@@ -206,8 +198,7 @@ public class DebugCanvas : MonoBehaviour
 		// Exactly one of isQQlogin and iswechatlogin is set and both diff flags match, so every
 		// button is hidden. For example, isQQlogin true, iswechatlogin false and both diff flags
 		// false hides everything. This runs each frame and overrides what the block above showed.
-		bool flag6 = Plugin_Miririo.isQQlogin != Plugin_Miririo.iswechatlogin && Plugin_Miririo.isdiffQQlogin == Plugin_Miririo.isdiffwechatlogin;
-		if (flag6)
+		if (Plugin_Miririo.isQQlogin != Plugin_Miririo.iswechatlogin && Plugin_Miririo.isdiffQQlogin == Plugin_Miririo.isdiffwechatlogin)
 		{
 			this.TouchToStartButton.SetActive(false);
 			this.TencentButton.SetActive(false);
@@ -217,8 +208,7 @@ public class DebugCanvas : MonoBehaviour
 		}
 		// Exactly one login flag and exactly one diff flag are set, so the login buttons are shown
 		// again every frame while TouchToStartButton stays hidden.
-		bool flag7 = Plugin_Miririo.isQQlogin != Plugin_Miririo.iswechatlogin && Plugin_Miririo.isdiffQQlogin != Plugin_Miririo.isdiffwechatlogin;
-		if (flag7)
+		if (Plugin_Miririo.isQQlogin != Plugin_Miririo.iswechatlogin && Plugin_Miririo.isdiffQQlogin != Plugin_Miririo.isdiffwechatlogin)
 		{
 			this.TencentButton.SetActive(true);
 			this.LoginButton_1.SetActive(true);
@@ -228,11 +218,9 @@ public class DebugCanvas : MonoBehaviour
 		}
 		// isshowdiff becomes true the first time either diff flag is seen, and nothing here sets
 		// it back.
-		bool flag8 = !DebugCanvas.isshowdiff;
-		if (flag8)
+		if (!DebugCanvas.isshowdiff)
 		{
-			bool flag9 = Plugin_Miririo.isdiffQQlogin || Plugin_Miririo.isdiffwechatlogin;
-			if (flag9)
+			if (Plugin_Miririo.isdiffQQlogin || Plugin_Miririo.isdiffwechatlogin)
 			{
 				DebugCanvas.isshowdiff = true;
 			}
@@ -244,69 +232,57 @@ public class DebugCanvas : MonoBehaviour
 		// The normal loading text is used only when there is no failure word and no pending
 		// resource reload. Otherwise the update message is shown. In both cases point picks 0 to 3
 		// trailing dots.
-		bool flag = Server_Miririo.LoadFailedWord == string.Empty && !Server_Miririo.Instance.ReloadresouceNeed;
-		if (flag)
+		if (Server_Miririo.LoadFailedWord == string.Empty && !Server_Miririo.Instance.ReloadresouceNeed)
 		{
-			bool flag2 = this.point == 0;
-			if (flag2)
+			if (this.point == 0)
 			{
 				this.WaitBlockerText.text = "加载中";
 			}
-			bool flag3 = this.point == 1;
-			if (flag3)
+			if (this.point == 1)
 			{
 				this.WaitBlockerText.text = "加载中.";
 			}
-			bool flag4 = this.point == 2;
-			if (flag4)
+			if (this.point == 2)
 			{
 				this.WaitBlockerText.text = "加载中..";
 			}
-			bool flag5 = this.point == 3;
-			if (flag5)
+			if (this.point == 3)
 			{
 				this.WaitBlockerText.text = "加载中...";
 			}
 		}
 		else
 		{
-			bool flag6 = this.point == 0;
-			if (flag6)
+			if (this.point == 0)
 			{
 				this.WaitBlockerText.text = "游戏更新，正在努力加载资源，请耐心等待";
 			}
-			bool flag7 = this.point == 1;
-			if (flag7)
+			if (this.point == 1)
 			{
 				this.WaitBlockerText.text = "游戏更新，正在努力加载资源，请耐心等待.";
 			}
-			bool flag8 = this.point == 2;
-			if (flag8)
+			if (this.point == 2)
 			{
 				this.WaitBlockerText.text = "游戏更新，正在努力加载资源，请耐心等待..";
 			}
-			bool flag9 = this.point == 3;
-			if (flag9)
+			if (this.point == 3)
 			{
 				this.WaitBlockerText.text = "游戏更新，正在努力加载资源，请耐心等待...";
 			}
 		}
 		// Each later assignment overrides the earlier ones, so a network failure replaces the
 		// dotted text and IsOnlineUpdate replaces both.
-		bool flag10 = !Server_Miririo.IsOnline || Server_Miririo.LoadFailed || Server_Miririo.LoadFailedWord != string.Empty;
-		if (flag10)
+		if (!Server_Miririo.IsOnline || Server_Miririo.LoadFailed || Server_Miririo.LoadFailedWord != string.Empty)
 		{
 			this.WaitBlockerText.text = "网络出错，请联网重启T_T";
 		}
-		bool isOnlineUpdate = Server_Miririo.IsOnlineUpdate;
-		if (isOnlineUpdate)
+		if (Server_Miririo.IsOnlineUpdate)
 		{
 			this.WaitBlockerText.text = "当前版本太久，请下载最新版本";
 		}
 		// Wraps 3 back to 0, so a call that shows three dots is followed by one that shows none.
 		this.point++;
-		bool flag11 = this.point == 4;
-		if (flag11)
+		if (this.point == 4)
 		{
 			this.point = 0;
 		}
@@ -332,8 +308,7 @@ public class DebugCanvas : MonoBehaviour
 		// The toggle reads the button label: SDKMode switches to CarriersMode with isSDKpay false,
 		// and any other text switches back to SDKMode with true. isSDKpay starts true whatever the
 		// label says at first.
-		bool flag = "SDKMode" == this.SDKPay.text;
-		if (flag)
+		if ("SDKMode" == this.SDKPay.text)
 		{
 			this.SDKPay.text = "CarriersMode";
 			this.isSDKpay = false;
@@ -411,22 +386,19 @@ public class DebugCanvas : MonoBehaviour
 		// path and CorSharePNG waits for the file.
 		Application.CaptureScreenshot("screencapture.png");
 		string text = string.Empty;
-		bool flag = Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer;
-		if (flag)
+		if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
 		{
 			text = Application.persistentDataPath;
 		}
 		else
 		{
-			bool flag2 = Application.platform == RuntimePlatform.WindowsPlayer;
-			if (flag2)
+			if (Application.platform == RuntimePlatform.WindowsPlayer)
 			{
 				text = Application.dataPath;
 			}
 			else
 			{
-				bool flag3 = Application.platform == RuntimePlatform.WindowsEditor;
-				if (flag3)
+				if (Application.platform == RuntimePlatform.WindowsEditor)
 				{
 					text = Application.dataPath;
 					text = text.Replace("/Assets", null);
@@ -441,8 +413,7 @@ public class DebugCanvas : MonoBehaviour
 	{
 		// Login_Visitor calls this before it sets isbuttonpress, which is why the visitor path
 		// still loads the level.
-		bool flag = DebugCanvas.isbuttonpress;
-		if (!flag)
+		if (!DebugCanvas.isbuttonpress)
 		{
 			// Starts loading build index 1 in the background. The returned operation is not kept
 			// or awaited.
@@ -487,8 +458,7 @@ public class DebugCanvas : MonoBehaviour
 		// has already happened.
 		DebugCanvas.userId = "visitor";
 		PlayerPrefs.SetString("TencentUserID", "player");
-		bool flag = DebugCanvas.isbuttonpress;
-		if (!flag)
+		if (!DebugCanvas.isbuttonpress)
 		{
 			// TouchToStart has to run while isbuttonpress is still false. Setting the latch first
 			// would stop it from loading the level.
@@ -501,8 +471,7 @@ public class DebugCanvas : MonoBehaviour
 
 	public void Login_WeChat()
 	{
-		bool flag = DebugCanvas.isbuttonpress;
-		if (!flag)
+		if (!DebugCanvas.isbuttonpress)
 		{
 			// Unlike the visitor path, this does not load the level.
 			this.q.TencentLogin(1);
@@ -512,8 +481,7 @@ public class DebugCanvas : MonoBehaviour
 
 	public void Login_QQ()
 	{
-		bool flag = DebugCanvas.isbuttonpress;
-		if (!flag)
+		if (!DebugCanvas.isbuttonpress)
 		{
 			this.q.TencentLogin(2);
 			DebugCanvas.isbuttonpress = true;
