@@ -385,28 +385,28 @@ public class DebugCanvas : MonoBehaviour
 		// The screenshot is not written to disk right away, so this method builds the expected
 		// path and CorSharePNG waits for the file.
 		Application.CaptureScreenshot("screencapture.png");
-		string text = string.Empty;
+		string path = string.Empty;
 		if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
 		{
-			text = Application.persistentDataPath;
+			path = Application.persistentDataPath;
 		}
 		else
 		{
 			if (Application.platform == RuntimePlatform.WindowsPlayer)
 			{
-				text = Application.dataPath;
+				path = Application.dataPath;
 			}
 			else
 			{
 				if (Application.platform == RuntimePlatform.WindowsEditor)
 				{
-					text = Application.dataPath;
-					text = text.Replace("/Assets", null);
+					path = Application.dataPath;
+					path = path.Replace("/Assets", null);
 				}
 			}
 		}
-		text += "/screencapture.png";
-		base.StartCoroutine(this.CorSharePNG(text));
+		path += "/screencapture.png";
+		base.StartCoroutine(this.CorSharePNG(path));
 	}
 
 	public void TouchToStart()
@@ -417,7 +417,7 @@ public class DebugCanvas : MonoBehaviour
 		{
 			// Starts loading build index 1 in the background. The returned operation is not kept
 			// or awaited.
-			AsyncOperation asyncOperation = Application.LoadLevelAsync(1);
+			Application.LoadLevelAsync(1);
 			this.PrintLocal(string.Concat(new object[]
 			{
 				"Plugin_Miririo.isQQlogin=",
