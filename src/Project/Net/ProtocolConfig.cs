@@ -14,8 +14,8 @@ namespace Project.Net
         static Dictionary<Type, int> _type2IDDic = new Dictionary<Type, int>();
 
         public static void Init() {
-            AddPair(4355, typeof(pelvavio.game.MessageUploadScoreReq));
-            AddPair(4356, typeof(pelvavio.game.MessageUploadScoreNoti));
+            AddPair((int)pelvavio.game.kAccount.kMessageAccount_UploadScore_C, typeof(pelvavio.game.MessageUploadScoreReq));
+            AddPair((int)pelvavio.game.kAccount.kMessageAccount_UploadScoreNoti_S, typeof(pelvavio.game.MessageUploadScoreNoti));
         }
         
         /// <summary>
