@@ -93,15 +93,15 @@ public class MagnetTableScript : MonoBehaviour
 			StopCoroutine(_resultViewCoroutine);
 		}
 
-		int sample = 0;
+		int score = 0;
 
 		for (int i = 0; i < _obstacles.Count; i++)
 		{
 			DecorSpawner(_obstacles[i]);
-			sample += GetScore(i, _obstacles[i]);
+			score += GetScore(i, _obstacles[i]);
 		}
 		
-		OnScored(_obstacles.Count, sample);
+		OnScored(_obstacles.Count, score);
 	}
 	#endregion
     
