@@ -9,7 +9,7 @@ public class InvisibleOffsetScript : MonoBehaviour
 	
 	private List<AObjectScript> _objects = new List<AObjectScript>();
 	private List<AObjectScript> _staticObjects = new List<AObjectScript>();
-	private BlockDirection _isGoingUp;
+	private BlockDirection _direction;
 	
 	private static InvisibleOffsetScript gInstance;
 
@@ -85,16 +85,16 @@ public class InvisibleOffsetScript : MonoBehaviour
 		}
 		_objects.Clear();
 
-		_isGoingUp = BlockDirection.UP;
+		_direction = BlockDirection.UP;
 	}
 
 	private bool IsOffset(Transform t)
 	{
-		if (_isGoingUp == BlockDirection.UP)
+		if (_direction == BlockDirection.UP)
 		{
 			return (transform.position.z + _zOffset) > t.position.z;
 		}
-		else if(_isGoingUp == BlockDirection.LEFT)
+		else if(_direction == BlockDirection.LEFT)
 		{
 			return (transform.position.x + _xOffset) < t.position.x;
 		}
@@ -134,7 +134,7 @@ public class InvisibleOffsetScript : MonoBehaviour
 
 	private void ChangeOffsetPlane(DirectionBlockScript block)
 	{
-		_isGoingUp = block.Direction;
+		_direction = block.Direction;
 	}
 
 	private void ClearRoad()
@@ -163,11 +163,11 @@ public class InvisibleOffsetScript : MonoBehaviour
 	{
 		Gizmos.color = Color.green;
 
-		if (_isGoingUp == BlockDirection.UP)
+		if (_direction == BlockDirection.UP)
 		{
 			Gizmos.DrawLine(new Vector3(transform.position.x - 100, 0, transform.position.z + _zOffset), new Vector3(transform.position.x + 100, 0, transform.position.z + _zOffset));
 		}
-		else if(_isGoingUp == BlockDirection.LEFT)
+		else if(_direction == BlockDirection.LEFT)
 		{
 			Gizmos.DrawLine(new Vector3(transform.position.x + _xOffset, 0, transform.position.z - 100), new Vector3(transform.position.x + _xOffset, 0, transform.position.z + 100));
 		}
