@@ -16,7 +16,7 @@ public class ObstacleBlinkScript : MonoBehaviour
 	void Awake()
 	{
 		_obstacle = GetComponent<AObstacleScript>();
-		MagnetoScript.OnObstacleGlued += Blink;
+		MagnetoScript.OnObstacleGlued += ChangeMagnetoSize;
 		MagnetoScript.OnPreStart += SetTarget;
 		DirectionBlockScript.OnDirectionBlockTriggered += ChangeOffsetPlane;
 		_obstacle.OnRespawned += CheckRotation;
@@ -24,7 +24,7 @@ public class ObstacleBlinkScript : MonoBehaviour
 
 	void OnDestroy()
 	{
-		MagnetoScript.OnObstacleGlued -= Blink;
+		MagnetoScript.OnObstacleGlued -= ChangeMagnetoSize;
 		MagnetoScript.OnPreStart -= SetTarget;
 		DirectionBlockScript.OnDirectionBlockTriggered -= ChangeOffsetPlane;
 	}
@@ -34,7 +34,7 @@ public class ObstacleBlinkScript : MonoBehaviour
 		_direction = block.Direction;
 	}
 
-	private void Blink(MagnetoScript magneto, AObstacleScript obstacle, float timer)
+	private void ChangeMagnetoSize(MagnetoScript magneto, AObstacleScript obstacle, float timer)
 	{
 		_currentSize = magneto.CurrentSize;
 	}
@@ -53,17 +53,17 @@ public class ObstacleBlinkScript : MonoBehaviour
 			return;
 		}
 
-		float distanceX = transform.position.x - _ball.position.x;
+		float distance = transform.position.x - _ball.position.x;
 
 
 
 		if(_direction == BlockDirection.UP)
-			distanceX = transform.position.z - _ball.position.z;
+			distance = transform.position.z - _ball.position.z;
 		else if (_direction == BlockDirection.LEFT)
-			distanceX = _ball.position.x - transform.position.x;
+			distance = _ball.position.x - transform.position.x;
 
 
-		if (distanceX < _maxDistanceToBlink && distanceX > _minDistanceToBlink)
+		if (distance < _maxDistanceToBlink && distance > _minDistanceToBlink)
 		{
 			if (_currentSize < _obstacle.Size)
 			{
