@@ -9,7 +9,7 @@ public abstract class ABonusScript : AObjectScript
 	[SerializeField]
 	private bool _overrideBonus = true;
 
-	public abstract void ApplyBonus(MagnetoScript platypus);
+	public abstract void ApplyBonus(MagnetoScript magneto);
 
 	public abstract void InterruptBonus();
 
