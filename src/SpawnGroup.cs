@@ -27,14 +27,14 @@ public class SpawnGroup
 	{
 		get
 		{
-			float sample = 0;
+			float sum = 0;
 			
 			for (int i = 0; i < _spawnPoints.Count; i++)
 			{
-				sample += _spawnPoints[i].CurrentSize;
+				sum += _spawnPoints[i].CurrentSize;
 			}
 
-			return sample / _spawnPoints.Count;
+			return sum / _spawnPoints.Count;
 		}
 	}
 
