@@ -187,8 +187,7 @@ public class ObjectPool<T> where T : AObjectScript
     {
         if (_currentUsed < _pool.Count)
         {
-            T tmp = _availableObjects[_seed];
-            return tmp.Height;
+            return _availableObjects[_seed].Height;
 
         }
 
