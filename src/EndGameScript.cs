@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 public class EndGameScript : MonoBehaviour {
 
-    public delegate void EndGameHandler(bool succeed, int elapsed);
+    public delegate void EndGameHandler(bool succeed, int secondsLeft);
 
     public delegate void NoAdAndCoinsHandler();
 

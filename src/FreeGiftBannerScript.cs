@@ -137,9 +137,9 @@ public class FreeGiftBannerScript : MonoBehaviour {
         }
     }
 
-    private void TimeChecker(bool succeed, int elapsed)
+    private void TimeChecker(bool succeed, int secondsLeft)
     {
-        _counter = elapsed;
+        _counter = secondsLeft;
         _counter = Math.Max(_counter, 0);
         _hasConnection = succeed;
         if (_showOnDemand && _isHidden && _hasConnection) {
