@@ -127,14 +127,14 @@ public class CoinsPanelScript : MonoBehaviour
 
     private IEnumerator IncreaseCoins(int newCoins)
     {
-        var maxCoinsPanelScript = GameStateSingleton.Instance.TotalCoins + newCoins;
-        while (GameStateSingleton.Instance.TotalCoins < maxCoinsPanelScript) {
-            var coinsAdded = (Convert.ToInt32(_allCoins.text) + 2);
-            if (coinsAdded < maxCoinsPanelScript) {
-                GameStateSingleton.Instance.TotalCoins = coinsAdded;
+        var targetCoins = GameStateSingleton.Instance.TotalCoins + newCoins;
+        while (GameStateSingleton.Instance.TotalCoins < targetCoins) {
+            var nextCoins = (Convert.ToInt32(_allCoins.text) + 2);
+            if (nextCoins < targetCoins) {
+                GameStateSingleton.Instance.TotalCoins = nextCoins;
             }
             else {
-                GameStateSingleton.Instance.TotalCoins = maxCoinsPanelScript;
+                GameStateSingleton.Instance.TotalCoins = targetCoins;
             }
 
             _allCoins.text = GameStateSingleton.Instance.TotalCoins.ToString();
