@@ -109,9 +109,9 @@ public class PrizePanelAvatar : MonoBehaviour
 
     public void SetAvatar()
     {
-        String atName= RandomAvatar();
+        String prefabName= RandomAvatar();
 
-        if (atName == null)
+        if (prefabName == null)
         {
             return;
         }
@@ -119,7 +119,7 @@ public class PrizePanelAvatar : MonoBehaviour
         GCControler.Achivements avatarAchivment;
         try
         {
-            avatarAchivment = (GCControler.Achivements)System.Enum.Parse(typeof(GCControler.Achivements), _data.GetAvatarName(atName));
+            avatarAchivment = (GCControler.Achivements)System.Enum.Parse(typeof(GCControler.Achivements), _data.GetAvatarName(prefabName));
             GCControler.GCReportAchivement(avatarAchivment, 100);
         }
         catch (Exception e)
@@ -127,16 +127,16 @@ public class PrizePanelAvatar : MonoBehaviour
             Debug.Log("no Enum entry " + e.Message);
         }
                            
-        Debug.Log(atName);
+        Debug.Log(prefabName);
 
-        _avatar = Instantiate(Resources.Load("Characters/" + atName), transform.position, Quaternion.identity) as GameObject;
+        _avatar = Instantiate(Resources.Load("Characters/" + prefabName), transform.position, Quaternion.identity) as GameObject;
         _avatar.transform.localScale = Vector3.one * 1.75f;
         _avatar.transform.parent = _attachAvatar;
         _avatar.transform.localPosition = Vector3.zero;
         _avatar.transform.localRotation = Quaternion.identity;
         _avatar.layer = gameObject.layer;
 
-        switch (_data.GetAvatarName(atName))
+        switch (_data.GetAvatarName(prefabName))
         {
             case "sun":
                 _avatarName.text = "太 阳";
@@ -257,17 +257,17 @@ public class PrizePanelAvatar : MonoBehaviour
                 break;
         }
 
-        GameStateSingleton.Instance.UnlockAvatar(atName);
-        GameStateSingleton.Instance.SetCurrentAvatar(atName);
+        GameStateSingleton.Instance.UnlockAvatar(prefabName);
+        GameStateSingleton.Instance.SetCurrentAvatar(prefabName);
 
-        _newAvatarName = atName;
+        _newAvatarName = prefabName;
     }
 
     private String RandomAvatar()
     {
-        int nr = UnityEngine.Random.Range(0, 20);
+        int roll = UnityEngine.Random.Range(0, 20);
 
-        if (nr >= 0 && nr <= 7)
+        if (roll >= 0 && roll <= 7)
         {
             for (int i = 0; i < _data.Avatars.Count; i++)
             {
@@ -293,7 +293,7 @@ public class PrizePanelAvatar : MonoBehaviour
             }  
         }
 
-        if (nr >= 8 && nr <= 13)
+        if (roll >= 8 && roll <= 13)
         {
             for (int i = 0; i < _data.Avatars.Count; i++)
             {
@@ -317,7 +317,7 @@ public class PrizePanelAvatar : MonoBehaviour
             }  
         }
 
-        if (nr >= 14 && nr <= 17)
+        if (roll >= 14 && roll <= 17)
         {
             for (int i = 0; i < _data.Avatars.Count; i++)
             {
@@ -339,7 +339,7 @@ public class PrizePanelAvatar : MonoBehaviour
             } 
         }            
 
-        if (nr == 18)
+        if (roll == 18)
         {
             for (int i = 0; i < _data.Avatars.Count; i++)
             {
@@ -358,7 +358,7 @@ public class PrizePanelAvatar : MonoBehaviour
             }  
         }
 
-        if (nr == 19)
+        if (roll == 19)
         { 
             for (int i = 0; i < _data.Avatars.Count; i++)
             {
