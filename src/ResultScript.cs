@@ -223,16 +223,16 @@ public class ResultScript : MonoBehaviour
 
     private IEnumerator FadeInAvatar()
     {
-        bool _isOnPlace = false;
+        bool isOnPlace = false;
 
-        while (!_isOnPlace)
+        while (!isOnPlace)
         {
 
             _avatarCopy.transform.localPosition = Vector3.Lerp(_avatarCopy.transform.localPosition, Vector3.zero, Time.deltaTime * 10f);
 
             if (Vector3.Distance(_avatarCopy.transform.localPosition, Vector3.zero) < 0.1f)
             {
-                _isOnPlace = true;
+                isOnPlace = true;
             }
             else
             {
@@ -243,16 +243,16 @@ public class ResultScript : MonoBehaviour
 
     private IEnumerator FadeOutAvatar()
     {
-        bool _isOnPlace = false;
+        bool isOnPlace = false;
 
-        while (!_isOnPlace)
+        while (!isOnPlace)
         {
 
             _avatarCopy.transform.localPosition = Vector3.Lerp(_avatarCopy.transform.localPosition, new Vector3(0, -10, 0), Time.deltaTime * 10f);
 
             if (Vector3.Distance(_avatarCopy.transform.localPosition, new Vector3(0, -10, 0)) < 0.1f)
             {
-                _isOnPlace = true;
+                isOnPlace = true;
             }
             else
             {
@@ -339,9 +339,9 @@ public class ResultScript : MonoBehaviour
         }
     }
 
-    public void ShowTimeingBg(string s)
+    public void ShowTimeingBg(string loginPlatform)
     {
-        if (s == "qq")
+        if (loginPlatform == "qq")
         {
             _shareTimeing.SetActive(false);
             _shareTimeing_1.SetActive(true);
