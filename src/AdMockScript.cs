@@ -45,7 +45,7 @@ public class AdMockScript : MonoBehaviour
         }
     }
 
-    public void Show(int i)
+    public void Show(int buttonIndex)
     {
         if (!Advertisement.isSupported)
         {
@@ -58,7 +58,7 @@ public class AdMockScript : MonoBehaviour
 
         for (int index = 0; index < _buttons.Length; index++)
         {
-            if (index == i)
+            if (index == buttonIndex)
                 _buttons[index].SetActive(true);
             else
                 _buttons[index].SetActive(false);

@@ -358,11 +358,11 @@ public class CharacterActivation : MonoBehaviour {
         }
     }
 
-    public void restoreALL(string name)
+    public void restoreALL(string avatarName)
     {
         foreach (Transform item in transform)
         {
-            if (item.name.Equals(name))
+            if (item.name.Equals(avatarName))
             {
                 SetColoredAvatar(item.GetComponent<MeshRenderer>());
             }
