@@ -77,8 +77,7 @@ public class AvatarData : ScriptableObject {
 
 	public string GetAvatarName(string prefabName) {
 		for (int k = 0; k < _avatars.Count; k++) {
-			AvatarStruct avatar = _avatars[k];
-			if (avatar.AvatarPrefab == prefabName) {
+			if (_avatars[k].AvatarPrefab == prefabName) {
 				return _avatars[k].AvatarName;
 			}
 		}
@@ -87,8 +86,7 @@ public class AvatarData : ScriptableObject {
 
 	public CharacterEffect.Effect GetAvatarEffect(string prefabName) {
 		for (int k = 0; k < _avatars.Count; k++) {
-			AvatarStruct avatar = _avatars[k];
-			if (avatar.AvatarPrefab == prefabName) {
+			if (_avatars[k].AvatarPrefab == prefabName) {
 				return _avatars[k].AvatarLevelEffect;
 			}
 		}
@@ -97,8 +95,7 @@ public class AvatarData : ScriptableObject {
 
 	public HSVColorCorrection.ColorSetupName GetAvatarColorTone(string prefabName) {
 		for (int k = 0; k < _avatars.Count; k++) {
-			AvatarStruct avatar = _avatars[k];
-			if (avatar.AvatarPrefab == prefabName) {
+			if (_avatars[k].AvatarPrefab == prefabName) {
 				return _avatars[k].AvatarLevelColor;
 			}
 		}
@@ -107,8 +104,7 @@ public class AvatarData : ScriptableObject {
 
     public CharacterTrailEffect.TrailName GetAvatarTrail(string prefabName) {
         for (int k = 0; k < _avatars.Count; k++) {
-            AvatarStruct avatar = _avatars[k];
-            if (avatar.AvatarPrefab == prefabName) {
+            if (_avatars[k].AvatarPrefab == prefabName) {
                 return _avatars[k].AvatarTrail;
             }
         }

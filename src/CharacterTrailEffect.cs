@@ -99,8 +99,7 @@ public class CharacterTrailEffect : MonoBehaviour {
     private void SetTrail(MagnetoScript magneto) {
         TrailName trailName = _avatar.GetAvatarTrail(GameStateSingleton.Instance.GetCurrentAvatar());
         for (int k = 0; k < _trails.Count; k++) {
-            Trails trail = _trails[k];
-            if (trail.TrailName == trailName) {
+            if (_trails[k].TrailName == trailName) {
                 _currentTrailObject = _trails[k].TrailPrefab;
                 if (_trails[k].TrailName == TrailName.Bomb) {
                     _currentTrailObject.transform.SetParent(_avatarRotation);

@@ -74,8 +74,7 @@ public class ColorHSVData : ScriptableObject
 	{
 		for(int i=0; i<_colorHSV.Count; ++i)
 		{
-			ColorHSVStruct data = _colorHSV[i];
-			if(data.ColorSetupName == toneName)
+			if(_colorHSV[i].ColorSetupName == toneName)
 			{
 				return _colorHSV[i];
 			}
