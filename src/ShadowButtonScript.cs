@@ -50,10 +50,10 @@ public class ShadowButtonScript : MonoBehaviour
 	{
 		SFXControllerScript.Instance.Play("play");
 
-		int isOn = (GetShadowSetting() + 1) % 3;
-		SetShadowSetting(isOn);
+		int level = (GetShadowSetting() + 1) % 3;
+		SetShadowSetting(level);
 
-		switch (isOn)
+		switch (level)
 		{
 		case 2:
 			_image.sprite = _high;
@@ -66,7 +66,7 @@ public class ShadowButtonScript : MonoBehaviour
 			break;
 		}
 
-		OnShadowSettingChanged(isOn);
+		OnShadowSettingChanged(level);
 	}
 
 	public int GetShadowSetting()
@@ -77,10 +77,10 @@ public class ShadowButtonScript : MonoBehaviour
 		return PlayerPrefs.GetInt(SHADOW_SETTINGS);
 	}
 
-	public void SetShadowSetting(int isOn)
+	public void SetShadowSetting(int level)
 	{
-		PlayerPrefs.SetInt(SHADOW_SETTINGS, isOn);
+		PlayerPrefs.SetInt(SHADOW_SETTINGS, level);
 	}
 
-	public delegate void ShadowHandler(int isOn);
+	public delegate void ShadowHandler(int level);
 }

@@ -27,11 +27,11 @@ public class ShadowTurningScript : MonoBehaviour {
 	}
 
 		
-	void EnableShadows(int isOn)
+	void EnableShadows(int level)
 	{
 		// Level 2 uses real hard shadows, level 1 uses fake shadows only, and level 0 uses none;
 		// any other value changes nothing.
-		switch (isOn)
+		switch (level)
 		{
 		case 2:
 			_light.shadows = LightShadows.Hard;
