@@ -6,7 +6,7 @@ public class Guang : MonoBehaviour
 
     private float time;
     private int index;
-    private int i = 6;
+    private int frameCount = 6;
     private float eventtime = 0.15f;
 
     void Start()
@@ -17,7 +17,7 @@ public class Guang : MonoBehaviour
     void Update()
     {
         time = time + Time.deltaTime;
-        index = System.Convert.ToInt32(time / eventtime) % i; //remainder
+        index = System.Convert.ToInt32(time / eventtime) % frameCount; //remainder
 
         this.GetComponent<SpriteRenderer>().sprite = sprites[index];
     }
