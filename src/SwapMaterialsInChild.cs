@@ -17,8 +17,8 @@ public class SwapMaterialsInChild : MonoBehaviour {
             r.materials = _swap;
             r.receiveShadows = false;
         }
-        SkinnedMeshRenderer[] renderers2 = GetComponentsInChildren<SkinnedMeshRenderer>();
-        foreach (SkinnedMeshRenderer r in renderers2)
+        SkinnedMeshRenderer[] skinnedRenderers = GetComponentsInChildren<SkinnedMeshRenderer>();
+        foreach (SkinnedMeshRenderer r in skinnedRenderers)
         {
             r.materials = _swap;
             r.receiveShadows = false;

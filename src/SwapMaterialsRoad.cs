@@ -18,8 +18,8 @@ public class SwapMaterialsRoad : MonoBehaviour {
             r.receiveShadows = true;
             r.shadowCastingMode = ShadowCastingMode.Off;
         }
-        SkinnedMeshRenderer[] renderers2 = GetComponentsInChildren<SkinnedMeshRenderer>();
-        foreach (SkinnedMeshRenderer r in renderers2)
+        SkinnedMeshRenderer[] skinnedRenderers = GetComponentsInChildren<SkinnedMeshRenderer>();
+        foreach (SkinnedMeshRenderer r in skinnedRenderers)
         {
             r.materials = _swap;
             r.receiveShadows = true;
