@@ -10,12 +10,12 @@ public class MagnetMovementScript : MonoBehaviour
 
     private void Awake()
     {
-        MagnetoScript.OnPreStart += OnMagnetOn;
+        MagnetoScript.OnPreStart += SetMagneto;
 
     }
     private void OnDestroy()
     {
-        MagnetoScript.OnPreStart -= OnMagnetOn;
+        MagnetoScript.OnPreStart -= SetMagneto;
     }
 
     void Update()
@@ -29,7 +29,7 @@ public class MagnetMovementScript : MonoBehaviour
             transform.position -= (transform.position - _magnet.View.position).normalized * Time.smoothDeltaTime * (_force * _magnet.CurrentSize);
         }
     }
-    private void OnMagnetOn(MagnetoScript magnet)
+    private void SetMagneto(MagnetoScript magnet)
     {
         _magnet = magnet;
     }

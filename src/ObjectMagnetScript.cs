@@ -18,12 +18,12 @@ public class ObjectMagnetScript : MonoBehaviour
         MagnetScript.OnMagnetStart += Enable;
         MagnetoScript.OnMagnetStop += Disable;
         MagnetoScript.OnMagnetStop += Disable;
-        MagnetoScript.OnPreStart += OnMagnetOn;
+        MagnetoScript.OnPreStart += SetMagneto;
         MagnetoScript.OnGameOver += StopCheckingDistance;
     }
     private void OnDestroy()
     {
-        MagnetoScript.OnPreStart -= OnMagnetOn;
+        MagnetoScript.OnPreStart -= SetMagneto;
         MagnetoScript.OnMagnetStop -= Disable;
         MagnetoScript.OnMagnetStop -= Disable;
         MagnetScript.OnMagnetStart -= Enable;
@@ -52,7 +52,7 @@ public class ObjectMagnetScript : MonoBehaviour
             transform.position -= (transform.position - _magnet.View.position).normalized * Time.smoothDeltaTime * (_force * _magnet.CurrentSize);
         }
     }
-    private void OnMagnetOn(MagnetoScript magnet)
+    private void SetMagneto(MagnetoScript magnet)
     {
         _magnet = magnet;
     }
