@@ -137,13 +137,7 @@ public class DebugCanvas : MonoBehaviour
 		this.WaitBlockerTextButton.text = Server_Miririo.ServerProgress.ToString() + "%";
 		if (Server_Miririo.LoadFailed)
 		{
-			this.ResultText2.text = string.Concat(new object[]
-			{
-				"Progress:网络错误:",
-				Server_Miririo.LoadFailedNumber,
-				":",
-				Server_Miririo.LoadFailedWord
-			});
+			this.ResultText2.text = "Progress:网络错误:" + Server_Miririo.LoadFailedNumber + ":" + Server_Miririo.LoadFailedWord;
 		}
 		this.ResultBuy.text = DebugCanvas.resultstring;
 		// Runs once, and only when the static lock is still set, progress is exactly 100 and
@@ -418,20 +412,8 @@ public class DebugCanvas : MonoBehaviour
 			// Starts loading build index 1 in the background. The returned operation is not kept
 			// or awaited.
 			Application.LoadLevelAsync(1);
-			this.PrintLocal(string.Concat(new object[]
-			{
-				"Plugin_Miririo.isQQlogin=",
-				Plugin_Miririo.isQQlogin,
-				" Plugin_Miririo.iswechatlogin=",
-				Plugin_Miririo.iswechatlogin
-			}));
-			this.PrintLocal(string.Concat(new object[]
-			{
-				"Plugin_Miririo.isdiffQQlogin=",
-				Plugin_Miririo.isdiffQQlogin,
-				" Plugin_Miririo.isdiffwechatlogin=",
-				Plugin_Miririo.isdiffwechatlogin
-			}));
+			this.PrintLocal("Plugin_Miririo.isQQlogin=" + Plugin_Miririo.isQQlogin + " Plugin_Miririo.iswechatlogin=" + Plugin_Miririo.iswechatlogin);
+			this.PrintLocal("Plugin_Miririo.isdiffQQlogin=" + Plugin_Miririo.isdiffQQlogin + " Plugin_Miririo.isdiffwechatlogin=" + Plugin_Miririo.isdiffwechatlogin);
 		}
 	}
 
